@@ -1,0 +1,17 @@
+using UXDivers.Artina.Shared;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+
+
+namespace IxsaLin.Core
+{	
+	public partial class ProductsListItemTemplate : ContentView
+	{
+		
+		public ProductsListItemTemplate ()
+		{
+			InitializeComponent ();					
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using Xamarin.Forms;
+
+
+namespace IxsaLin.Core
+{
+    public class StrikethroughCustomLabel : Label {}
+}

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace IxsaLin.Core
+{
+	public class NativeViewCell : ViewCell
+	{
+		public NativeViewCell()
+		{
+		}
+	}
+}

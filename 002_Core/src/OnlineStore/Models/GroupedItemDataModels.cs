@@ -1,0 +1,10 @@
+using System.Collections.ObjectModel;
+using Xamarin.Forms;
+
+namespace IxsaLin.Core
+{
+    public class groupedproductcategory : ObservableCollection<ositemcat>
+    {
+        public string groupname { get; set; }
+    }
+}

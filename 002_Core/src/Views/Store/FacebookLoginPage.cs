@@ -1,0 +1,21 @@
+using System;
+
+using Xamarin.Forms;
+
+namespace IxsaLin.Core
+{
+	public class FacebookLoginPage : ContentPage
+	{
+		public FacebookLoginPage ()
+		{
+			MessagingCenter.Subscribe<App, string> (this, "fbaccess", (sender, arg) => 
+				{
+					if (!string.IsNullOrEmpty(arg))
+					{
+						MessagingCenter.Send<FacebookLoginPage, string> (this, "fbaccess", arg);
+						Navigation.PopAsync();
+					}
+				});
+		}
+	}
+}
