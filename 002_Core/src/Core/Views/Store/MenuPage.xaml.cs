@@ -16,14 +16,15 @@ namespace IxsaLin.Core
             menu1.Text = StringResources.page_menu_menu1;
             menu3.Text = StringResources.page_menu_menu3;
             menu4.Text = StringResources.page_menu_menu4;
+            menu7.Text = StringResources.page_menu_menu7;
         }
 
         public async void btnAboutUsPage(object sender, System.EventArgs e)
         {
             var st = Navigation.NavigationStack;
-            if (st[st.Count - 1].GetType() != typeof(AboutUs))
+            if (st[st.Count - 1].GetType() != typeof(ContactUs))
             {
-                await Navigation.PushAsync(new AboutUs(), false);
+                await Navigation.PushAsync(new ContactUs(), false);
             }
         }
 

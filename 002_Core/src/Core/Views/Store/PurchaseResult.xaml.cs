@@ -2,12 +2,9 @@ using System;
 using System.Net.Http;
 using Xamarin.Forms;
 using Plugin.Permissions.Abstractions;
-using FFImageLoading.Work;
 using Newtonsoft.Json;
-using Constants = IxsaLin.Core.AppConstants.Constants;
 using Plugin.Permissions;
 using FFImageLoading.Forms;
-using Acr.Support.Forms;
 
 
 namespace IxsaLin.Core

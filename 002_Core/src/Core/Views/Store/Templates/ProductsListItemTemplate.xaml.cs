@@ -1,4 +1,3 @@
-using UXDivers.Artina.Shared;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using UXDivers.Artina.Shared;
 
 namespace IxsaLin.Core
 {

@@ -46,9 +46,9 @@ namespace IxsaLin.Core
 		}
 
 
-		public IEnumerable<tbFavList> GetRecordByID(string rid)
+		public List<tbFavList> GetRecordByID(string rid)
 		{
-			IEnumerable<tbFavList> _reslist = _connection.Table<tbFavList>().Where(t => t.rid == rid).ToList();
+			List<tbFavList> _reslist = _connection.Table<tbFavList>().Where(t => t.rid == rid).ToList();
 			return _reslist;
 		}
 

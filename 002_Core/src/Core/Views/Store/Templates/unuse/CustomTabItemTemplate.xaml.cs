@@ -1,8 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using IxsaLin.Core.ViewModels;
-using IxsaLin.Core.Models;
-using IxsaLin.Core.Helpers;
 
 
 namespace IxsaLin.Core

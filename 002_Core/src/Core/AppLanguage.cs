@@ -1,0 +1,8 @@
+namespace IxsaLin.Core
+{
+    public enum AppLanguage
+    {
+        TW,
+        EN
+    }
+}

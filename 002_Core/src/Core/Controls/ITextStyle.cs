@@ -1,0 +1,7 @@
+namespace IxsaLin.Core
+{
+    public interface ITextStyle
+    {
+        bool Bold { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace IxsaLin.Core
+{
+    public interface IOrderContentView
+    {
+        string CallPageName { get; set; }
+    }
+}

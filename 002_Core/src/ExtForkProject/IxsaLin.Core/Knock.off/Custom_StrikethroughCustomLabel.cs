@@ -1,7 +1,0 @@
-using Xamarin.Forms;
-
-
-namespace IxsaLin.Core
-{
-    public class StrikethroughCustomLabel : Label {}
-}

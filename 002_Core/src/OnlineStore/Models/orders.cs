@@ -1,0 +1,7 @@
+namespace IxsaLin.Core
+{
+    public class orders
+    {
+        public string recid { get; set; }
+    }
+}

@@ -1,0 +1,218 @@
+// Stand-in for Xamarin.Forms (not served here): written from this project's callers; no layout, no drawing.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Input;
+using Xamarin.Forms.Internals;
+
+namespace Xamarin.Forms
+{
+	public static class Device
+	{
+		public static TargetPlatform OS => TargetPlatform.Android;
+
+		public static T OnPlatform<T>(T iOS, T Android, T WinPhone) => Android;
+
+		public static double GetNamedSize(NamedSize size, Type targetElementType)
+		{
+			switch (size)
+			{
+				case NamedSize.Micro: return 10;
+				case NamedSize.Small: return 14;
+				case NamedSize.Medium: return 17;
+				case NamedSize.Large: return 22;
+				default: return 14;
+			}
+		}
+
+		// Posted to the UI loop when one runs; run at once otherwise.
+		public static void BeginInvokeOnMainThread(Action action)
+		{
+			var loop = UiLoop.Running;
+			if (loop != null)
+				loop.Post(_ => action(), null);
+			else
+				action();
+		}
+	}
+
+	public class Command : ICommand
+	{
+		readonly Action<object> _execute;
+		readonly Func<object, bool> _canExecute;
+
+		public Command(Action<object> execute, Func<object, bool> canExecute = null)
+		{
+			_execute = execute ?? throw new ArgumentNullException(nameof(execute));
+			_canExecute = canExecute;
+		}
+
+		public Command(Action execute) : this(o => execute())
+		{
+		}
+
+		public Command(Action execute, Func<bool> canExecute) : this(o => execute(), o => canExecute())
+		{
+		}
+
+		public event EventHandler CanExecuteChanged;
+
+		public bool CanExecute(object parameter) => _canExecute == null || _canExecute(parameter);
+
+		public void Execute(object parameter) => _execute(parameter);
+
+		public void ChangeCanExecute() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+	}
+
+	public sealed class Command<T> : Command
+	{
+		public Command(Action<T> execute) : base(o => execute((T)o))
+		{
+		}
+
+		public Command(Action<T> execute, Func<T, bool> canExecute) : base(o => execute((T)o), o => canExecute((T)o))
+		{
+		}
+	}
+
+	// Messages go to the subscriptions made for the sender type given to Send (and the args type, if any).
+	// A subscriber is held weakly, as in XF; so is a callback whose target is the subscriber itself.
+	public static class MessagingCenter
+	{
+		sealed class Subscription
+		{
+			public WeakReference Subscriber;
+			public Delegate StrongCallback;
+			public WeakReference CallbackTarget;
+			public MethodInfo Method;
+			public object Source;
+
+			public bool TryInvoke(object[] args)
+			{
+				if (!Subscriber.IsAlive)
+					return false;
+				var target = StrongCallback != null ? null : CallbackTarget.Target;
+				if (StrongCallback == null && target == null)
+					return false;
+				try
+				{
+					if (StrongCallback != null)
+						StrongCallback.DynamicInvoke(args);
+					else
+						Method.Invoke(target, args);
+				}
+				catch (TargetInvocationException e) when (e.InnerException != null)
+				{
+					System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+				}
+				return true;
+			}
+		}
+
+		static readonly Dictionary<(string, Type, Type), List<Subscription>> s_subscriptions = new Dictionary<(string, Type, Type), List<Subscription>>();
+
+		public static void Subscribe<TSender>(object subscriber, string message, Action<TSender> callback, TSender source = null) where TSender : class
+		{
+			Add(subscriber, (message, typeof(TSender), null), callback, source);
+		}
+
+		public static void Subscribe<TSender, TArgs>(object subscriber, string message, Action<TSender, TArgs> callback, TSender source = null) where TSender : class
+		{
+			Add(subscriber, (message, typeof(TSender), typeof(TArgs)), callback, source);
+		}
+
+		public static void Send<TSender>(TSender sender, string message) where TSender : class
+		{
+			Invoke((message, typeof(TSender), null), sender, new object[] { sender });
+		}
+
+		public static void Send<TSender, TArgs>(TSender sender, string message, TArgs args) where TSender : class
+		{
+			Invoke((message, typeof(TSender), typeof(TArgs)), sender, new object[] { sender, args });
+		}
+
+		static void Add(object subscriber, (string, Type, Type) key, Delegate callback, object source)
+		{
+			if (subscriber == null)
+				throw new ArgumentNullException(nameof(subscriber));
+			if (callback == null)
+				throw new ArgumentNullException(nameof(callback));
+			var subscription = new Subscription { Subscriber = new WeakReference(subscriber), Source = source };
+			if (callback.Target == subscriber)
+			{
+				subscription.CallbackTarget = new WeakReference(callback.Target);
+				subscription.Method = callback.Method;
+			}
+			else
+				subscription.StrongCallback = callback;
+			lock (s_subscriptions)
+			{
+				if (!s_subscriptions.TryGetValue(key, out var list))
+					s_subscriptions[key] = list = new List<Subscription>();
+				list.Add(subscription);
+			}
+		}
+
+		static void Invoke((string, Type, Type) key, object sender, object[] args)
+		{
+			List<Subscription> list;
+			lock (s_subscriptions)
+			{
+				if (!s_subscriptions.TryGetValue(key, out var all))
+					return;
+				list = all.ToList();
+			}
+			foreach (var subscription in list)
+			{
+				if (subscription.Source != null && subscription.Source != sender)
+					continue;
+				if (!subscription.TryInvoke(args))
+					lock (s_subscriptions)
+						s_subscriptions[key].Remove(subscription);
+			}
+		}
+	}
+
+	public static class DependencyService
+	{
+		static readonly List<Type> s_types = new List<Type>();
+		static readonly Dictionary<Type, object> s_instances = new Dictionary<Type, object>();
+
+		public static void Register<T>() where T : class
+		{
+			Add(typeof(T));
+		}
+
+		public static void Register<T, TImpl>() where T : class where TImpl : class, T
+		{
+			Add(typeof(TImpl));
+		}
+
+		static void Add(Type type)
+		{
+			lock (s_types)
+			{
+				s_types.Add(type);
+				foreach (var key in s_instances.Keys.Where(k => k.IsAssignableFrom(type)).ToList())
+					s_instances.Remove(key);
+			}
+		}
+
+		// One instance per asked-for type, of the type registered last that fits; null when none does.
+		public static T Get<T>() where T : class
+		{
+			lock (s_types)
+			{
+				if (s_instances.TryGetValue(typeof(T), out var instance))
+					return (T)instance;
+				var type = s_types.LastOrDefault(t => typeof(T).IsAssignableFrom(t));
+				if (type == null)
+					return null;
+				instance = Activator.CreateInstance(type);
+				s_instances[typeof(T)] = instance;
+				return (T)instance;
+			}
+		}
+	}
+}

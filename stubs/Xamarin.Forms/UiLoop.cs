@@ -1,0 +1,193 @@
+// Stand-in for Xamarin.Forms (not served here): written from this project's callers; the UI thread a phone gives.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+
+namespace Xamarin.Forms.Internals
+{
+	// One UI thread: Run() pumps what is posted on the calling thread until Stop().
+	public sealed class UiLoop : SynchronizationContext
+	{
+		static readonly TimeSpan QuietPeriod = TimeSpan.FromMilliseconds(100);
+		static int s_busy;
+		static UiLoop s_running;
+
+		readonly object _lock = new object();
+		readonly Queue<(SendOrPostCallback Callback, object State)> _queue = new Queue<(SendOrPostCallback, object)>();
+		Thread _thread;
+		bool _stopped;
+		bool _executing;
+		int _operations;
+
+		// The loop that is running, if any.
+		internal static UiLoop Running => s_running;
+
+		// Errors that escape posted work (an async void handler that throws). With no handler, Run() rethrows them.
+		public event Action<Exception> UnhandledException;
+
+		bool OnLoopThread => Thread.CurrentThread == _thread;
+
+		public void Run()
+		{
+			var previous = Current;
+			_thread = Thread.CurrentThread;
+			SetSynchronizationContext(this);
+			s_running = this;
+			try
+			{
+				while (true)
+				{
+					(SendOrPostCallback Callback, object State) item;
+					lock (_lock)
+					{
+						while (_queue.Count == 0 && !_stopped)
+							Monitor.Wait(_lock);
+						if (_stopped)
+							break;
+						item = _queue.Dequeue();
+						_executing = true;
+					}
+					try
+					{
+						item.Callback(item.State);
+					}
+					catch (Exception e) when (UnhandledException != null)
+					{
+						UnhandledException(e);
+					}
+					finally
+					{
+						lock (_lock)
+							_executing = false;
+					}
+				}
+			}
+			finally
+			{
+				if (s_running == this)
+					s_running = null;
+				SetSynchronizationContext(previous);
+			}
+		}
+
+		public void Stop()
+		{
+			lock (_lock)
+			{
+				_stopped = true;
+				Monitor.PulseAll(_lock);
+			}
+		}
+
+		public override void Post(SendOrPostCallback d, object state)
+		{
+			lock (_lock)
+			{
+				_queue.Enqueue((d, state));
+				Monitor.PulseAll(_lock);
+			}
+		}
+
+		public override void Send(SendOrPostCallback d, object state)
+		{
+			Invoke(() => d(state));
+		}
+
+		public override SynchronizationContext CreateCopy() => this;
+
+		public override void OperationStarted() => Interlocked.Increment(ref _operations);
+
+		public override void OperationCompleted() => Interlocked.Decrement(ref _operations);
+
+		public void Invoke(Action a)
+		{
+			Invoke<object>(() =>
+			{
+				a();
+				return null;
+			});
+		}
+
+		// Runs f on the loop and waits for it; its exception is rethrown here.
+		public T Invoke<T>(Func<T> f)
+		{
+			if (OnLoopThread)
+				return f();
+			T result = default(T);
+			ExceptionDispatchInfo error = null;
+			using (var done = new ManualResetEventSlim())
+			{
+				Post(_ =>
+				{
+					try
+					{
+						result = f();
+					}
+					catch (Exception e)
+					{
+						error = ExceptionDispatchInfo.Capture(e);
+					}
+					finally
+					{
+						done.Set();
+					}
+				}, null);
+				done.Wait();
+			}
+			error?.Throw();
+			return result;
+		}
+
+		// From another thread: true once nothing is queued or running, no async void operation is outstanding
+		// and no Busy() work is pending, and that has held for a short quiet period; false at the timeout.
+		public bool WaitIdle(TimeSpan timeout)
+		{
+			var clock = Stopwatch.StartNew();
+			TimeSpan? quietSince = null;
+			while (clock.Elapsed < timeout)
+			{
+				bool idle;
+				lock (_lock)
+					idle = _queue.Count == 0 && !_executing && Volatile.Read(ref _operations) == 0 && Volatile.Read(ref s_busy) == 0;
+				if (!idle)
+					quietSince = null;
+				else if (quietSince == null)
+					quietSince = clock.Elapsed;
+				else if (clock.Elapsed - quietSince.Value >= QuietPeriod)
+					return true;
+				Thread.Sleep(5);
+			}
+			return false;
+		}
+
+		// Marks background work (an HTTP call, say) as pending until the result is disposed.
+		public static IDisposable Busy()
+		{
+			Interlocked.Increment(ref s_busy);
+			return new BusyToken();
+		}
+
+		sealed class BusyToken : IDisposable
+		{
+			int _disposed;
+
+			public void Dispose()
+			{
+				if (Interlocked.Exchange(ref _disposed, 1) == 0)
+					Interlocked.Decrement(ref s_busy);
+			}
+		}
+
+		// Runs a on the UI loop: at once when on it (or when no loop runs), posted otherwise.
+		internal static void RunOnUi(Action a)
+		{
+			var loop = s_running;
+			if (loop == null || loop.OnLoopThread)
+				a();
+			else
+				loop.Post(_ => a(), null);
+		}
+	}
+}
