@@ -218,6 +218,9 @@ namespace IxsaLin.Host
 		static string Describe (Element element)
 		{
 			switch (element) {
+			case StrikethroughCustomLabel struck:
+				// its platform renderer draws the text struck through
+				return string.IsNullOrWhiteSpace (struck.Text) ? null : $"~~{struck.Text}~~";
 			case Label label:
 				string text = label.FormattedText?.ToString () ?? label.Text;
 				return string.IsNullOrWhiteSpace (text) ? null : text;

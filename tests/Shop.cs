@@ -11,12 +11,15 @@ using System.Text.Json;
 using System.Text.RegularExpressions;
 using Xunit;
 
+// one app at a time: each waits for its own loads, and a busy machine would only blur that
+[assembly: CollectionBehavior (DisableTestParallelization = true)]
+
 namespace IxsaLin.Tests
 {
 	public sealed class Shop : IDisposable
 	{
 		static readonly string[] Fresh = { "IxsaLin.Host", "IxsaLin.Core", "Xamarin.Forms", "FFImageLoading.Forms", "Acr.UserDialogs",
-			"Acr.Settings", "Plugin.Permissions", "Plugin.Share", "SQLite.Net", "ZXing.Net.Mobile.Forms" };
+			"Acr.Settings", "Plugin.Permissions", "Plugin.Share", "SQLite.Net", "SQLite-net", "ZXing.Net.Mobile.Forms" };
 
 		readonly Process _server;
 		readonly string _data = Path.Combine (Path.GetTempPath (), "ixsalin-test-" + Guid.NewGuid ().ToString ("N"));
@@ -42,7 +45,13 @@ namespace IxsaLin.Tests
 			var context = new FreshContext ();
 			var head = context.LoadFromAssemblyName (new AssemblyName ("IxsaLin.Host")).GetType ("IxsaLin.Host.Head");
 			Func<string> answer = () => { lock (Answers) return Answers.Count > 0 ? Answers.Dequeue () : "n"; };
-			_head = head.GetMethod ("Launch").Invoke (null, new object[] { Server, _data, _output, answer });
+			try {
+				_head = head.GetMethod ("Launch").Invoke (null, new object[] { Server, _data, _output, answer });
+			} catch (Exception) {
+				// a start that fails must not leave its server behind
+				_server.Kill (true);
+				throw;
+			}
 		}
 
 		// what the head printed so far: pages, alerts, loading messages

@@ -140,8 +140,9 @@ namespace Xamarin.Forms.Internals
 			return result;
 		}
 
-		// From another thread: true once nothing is queued or running, no async void operation is outstanding
-		// and no Busy() work is pending, and that has held for a short quiet period; false at the timeout.
+		// From another thread: true once nothing is queued or running, no async void operation is outstanding,
+		// no Busy() work is pending and no work waits in the thread pool (a load started with Task.Run),
+		// and that has held for a short quiet period; false at the timeout.
 		public bool WaitIdle(TimeSpan timeout)
 		{
 			var clock = Stopwatch.StartNew();
@@ -150,7 +151,7 @@ namespace Xamarin.Forms.Internals
 			{
 				bool idle;
 				lock (_lock)
-					idle = _queue.Count == 0 && !_executing && Volatile.Read(ref _operations) == 0 && Volatile.Read(ref s_busy) == 0;
+					idle = _queue.Count == 0 && !_executing && Volatile.Read(ref _operations) == 0 && Volatile.Read(ref s_busy) == 0 && ThreadPool.PendingWorkItemCount == 0;
 				if (!idle)
 					quietSince = null;
 				else if (quietSince == null)

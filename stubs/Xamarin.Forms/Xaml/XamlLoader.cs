@@ -613,7 +613,7 @@ namespace Xamarin.Forms.Xaml
 					clrNs = p;
 			}
 			var assembly = assemblyName == null ? _rootAssembly
-				: AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == assemblyName)
+				: System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(_rootAssembly).Assemblies.FirstOrDefault(a => a.GetName().Name == assemblyName)
 					?? Assembly.Load(new AssemblyName(assemblyName));
 			return assembly.GetType(clrNs + "." + local);
 		}

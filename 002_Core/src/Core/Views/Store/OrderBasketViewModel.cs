@@ -140,7 +140,6 @@ namespace IxsaLin.Core
 
 							if (result)
 							{
-								MessagingCenter.Send<OrderBasketViewModel>(this, "AddToBasket");
 								_changed = true;
 							}
 							else
@@ -163,7 +162,6 @@ namespace IxsaLin.Core
 
 							if (result)
 							{
-								MessagingCenter.Send<OrderBasketViewModel>(this, "AddToBasket");
 								_changed = true;
 							}
 							else
@@ -185,6 +183,7 @@ namespace IxsaLin.Core
 			_dt = _tmp;
 			if (_changed) {    
                 cmyorder.Instance.order.orderdetail = new List<oplacesorderdetail>(_tmp);
+				MessagingCenter.Send<OrderBasketViewModel>(this, "AddToBasket");
 			}
 			RaisePropertyChanged("DataList");
 		}

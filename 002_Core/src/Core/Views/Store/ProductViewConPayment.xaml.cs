@@ -215,7 +215,7 @@ namespace IxsaLin.Core
                 txtCouponCode.Text = "";
             }
 
-            if (_rec.data.couponamount >= 1)
+            if (_rec.data.discountamount >= 1)
             {
                 discountpanel.IsVisible = true;
             }
