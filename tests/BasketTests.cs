@@ -14,8 +14,6 @@ namespace IxsaLin.Tests
 			return shop;
 		}
 
-		static string Badge (Shop shop) => Regex.Match (shop.Screen, @"\] 購物袋\n\[\d+\] (\d+)").Groups [1].Value;
-
 		[Fact]
 		public void BasketListsRowsWithDiscountedSubtotalsAndTotalFollowingPlusAndMinus ()
 		{
@@ -48,7 +46,7 @@ namespace IxsaLin.Tests
 
 			// the main page's badge counts the rows left
 			shop.Do ("back");
-			Assert.Equal ("1", Badge (shop));
+			Assert.Equal ("1", shop.Badge);
 		}
 	}
 }

@@ -51,7 +51,7 @@ namespace IxsaLin.Tests
 			shop.Tap ("加入購物籃").Tap ("加入購物籃");
 			shop.Find ("[ 加入購物籃 (1) ]");
 			shop.Do ("back");
-			Assert.Equal ("1", Badge (shop));
+			Assert.Equal ("1", shop.Badge);
 			shop.Tap ("購物袋");
 			shop.Find ("數量: 2");
 			shop.Find ("總數合共 HKD$204.0");
@@ -61,17 +61,17 @@ namespace IxsaLin.Tests
 		public void AddingFromAListCountsOnTheBadgeAndTheBasketButton ()
 		{
 			using var shop = new Shop ();
-			Assert.Equal ("0", Badge (shop));
+			Assert.Equal ("0", shop.Badge);
 			// 哥倫比亞咖啡豆 twice, 掛耳咖啡 once: two lines
 			shop.Tap ("ic_addtobasket.png").Tap ("ic_addtobasket.png").Tap ("ic_addtobasket.png", 2);
-			Assert.Equal ("2", Badge (shop));
+			Assert.Equal ("2", shop.Badge);
 			shop.Tap ("產品種類").Tap ("茶葉");
 			shop.Find ("[ 購物袋 (2) ]");
 			// 錫蘭紅茶茶包, 20% off
 			shop.Tap ("ic_addtobasket.png", 2);
 			shop.Find ("[ 購物袋 (3) ]");
 			shop.Do ("back");
-			Assert.Equal ("3", Badge (shop));
+			Assert.Equal ("3", shop.Badge);
 			shop.Tap ("購物袋");
 			shop.Find ("總數合共 HKD$466.0");
 		}
@@ -89,8 +89,6 @@ namespace IxsaLin.Tests
 		}
 
 		// the main page's basket badge
-		static string Badge (Shop shop) => Regex.Match (shop.Screen, @"\] 購物袋\r?\n\[\d+\] (\d+)").Groups [1].Value;
-
 		// the list's rows: the products each shows (by image), "+" for each add-to-basket button
 		static string [] Rows (Shop shop) =>
 			Regex.Split (shop.Screen.Substring (shop.Screen.IndexOf ("list:")), @"\n\s*row \d+:").Skip (1)

@@ -5,43 +5,25 @@ namespace IxsaLin.Tests
 {
 	public class CheckoutTests
 	{
-		// the entries of these pages have no placeholder: each stands right after its label
-		static Shop Fill (Shop shop, string label, string value) => shop.Do ($"type {shop.Find (label) + 1} {value}");
-
 		// what the screen shows right after a label (the points stand between + and −)
 		static string After (Shop shop, string label) =>
 			Regex.Match (shop.Screen, $@"\] {Regex.Escape (label)}\r?\n\[\d+\] (.*?)\r?\n").Groups [1].Value;
 
 		static string Points (Shop shop) => After (shop, "image: ic_add_27dp.png");
 
-		// the alerts ("! ...") that an action brings, one a line
-		static string Alerts (Shop shop, Action<Shop> act)
-		{
-			int from = shop.Log.Length;
-			act (shop);
-			return string.Join ("\n", shop.Log.Substring (from).Split ('\n').Select (l => l.TrimEnd ('\r')).Where (l => l.StartsWith ("! ")));
-		}
-
 		// the coupon code typed and sent with the image beside it
-		static Shop Coupon (Shop shop, string code) => Fill (shop, "優惠券號碼", code).Do ($"tap {shop.Find ("優惠券號碼") + 2}");
+		static Shop Coupon (Shop shop, string code) => shop.Fill ("優惠券號碼", code).Do ($"tap {shop.Find ("優惠券號碼") + 2}");
 
 		// the nth new product in the basket, then checkout as the demo member through QuickLogin
 		static Shop MemberCheckout (int nth)
 		{
 			var shop = new Shop ();
 			shop.Tap ("ic_addtobasket.png", nth).Tap ("購物袋").Tap ("[ 結帳 ]");
-			Fill (shop, "姓名/電話", "demo");
-			Fill (shop, "密碼", "demo1234");
+			shop.Fill ("姓名/電話", "demo");
+			shop.Fill ("密碼", "demo1234");
 			shop.Tap ("[ 登入 ]").Tap ("[ 結帳 ]");
 			Assert.StartsWith ("== ProductViewShipping ==", shop.Screen);
 			return shop;
-		}
-
-		// userid and accesscode of the demo member, logged in straight at the server
-		static (string userid, string accesscode) Demo (Shop shop)
-		{
-			var who = shop.Call ("GetUserLogin", new { data = new { username = "demo", password = "demo1234" } }).GetProperty ("data");
-			return (who.GetProperty ("userid").GetString (), who.GetProperty ("accesscode").GetString ());
 		}
 
 		[Fact]
@@ -67,7 +49,7 @@ namespace IxsaLin.Tests
 			shop.Tap ("[ 確認定單 ]");
 			Assert.StartsWith ("== PurchaseResult ==", shop.Screen);
 			// the points used are gone from the member
-			var demo = Demo (shop);
+			var demo = shop.Demo ();
 			Assert.Equal (118, shop.Call ("GetUserProfile", new { demo.userid, demo.accesscode }).GetProperty ("data").GetProperty ("memberscore").GetInt32 ());
 
 			// 購買記錄 opens the main page on the purchase records: the new order first, with its lines
@@ -91,29 +73,29 @@ namespace IxsaLin.Tests
 			shop.Tap ("ic_addtobasket.png").Tap ("購物袋").Tap ("[ 結帳 ]").Tap ("[ 非會員登入 ]").Tap ("[ 結帳 ]");
 			Assert.StartsWith ("== ProductViewShipping ==", shop.Screen);
 			Assert.DoesNotContain ("picker:", shop.Screen);
-			Func<string> next = () => Alerts (shop, s => s.Tap ("[ 下一步 ]"));
+			Func<string> next = () => shop.Alerts (s => s.Tap ("[ 下一步 ]"));
 
 			Assert.Equal ("! 請輸入有效的用户名稱", next ());
-			Fill (shop, "收貨人姓名", "Chan Tai Man");
-			Fill (shop, "電話1", "1234567");
-			Fill (shop, "電話2", "98765432");
+			shop.Fill ("收貨人姓名", "Chan Tai Man");
+			shop.Fill ("電話1", "1234567");
+			shop.Fill ("電話2", "98765432");
 			Assert.Equal ("! 請輸入有效的手機號碼", next ());
-			Fill (shop, "電話1", "85212345678");
-			Fill (shop, "電話2", "987654321");
+			shop.Fill ("電話1", "85212345678");
+			shop.Fill ("電話2", "987654321");
 			Assert.Equal ("! 請輸入有效的手機號碼", next ());
-			Fill (shop, "電話2", "98765432");
+			shop.Fill ("電話2", "98765432");
 			Assert.Equal ("! 請輸入正確地址", next ());
-			Fill (shop, "送貨地址", "九龍塘達之路1號");
+			shop.Fill ("送貨地址", "九龍塘達之路1號");
 			Assert.Equal ("", next ());
 			Assert.StartsWith ("== ProductViewConPayment ==", shop.Screen);
 
 			// no points for a non-member
 			Assert.DoesNotContain ("積分優惠", shop.Screen);
 			Assert.Equal ("HKD$198.00", After (shop, "總計"));
-			Assert.Equal ("! 優惠碼無效", Alerts (shop, s => Coupon (s, "NOSUCHCODE")));
+			Assert.Equal ("! 優惠碼無效", shop.Alerts (s => Coupon (s, "NOSUCHCODE")));
 			Assert.Equal ("entry:  ()", After (shop, "優惠券號碼"));
 			Assert.DoesNotContain ("折扣", shop.Screen);
-			Assert.Equal ("", Alerts (shop, s => Coupon (s, "WELCOME50")));
+			Assert.Equal ("", shop.Alerts (s => Coupon (s, "WELCOME50")));
 			Assert.Equal ("HKD$50.00", After (shop, "折扣"));
 			Assert.Equal ("HKD$148.00", After (shop, "總計"));
 
@@ -130,7 +112,7 @@ namespace IxsaLin.Tests
 		{
 			// 錫蘭紅茶茶包 HKD52 after its discount; the demo member keeps 3 of his 120 points after an order placed at the server
 			using var shop = MemberCheckout (4);
-			var demo = Demo (shop);
+			var demo = shop.Demo ();
 			var spent = shop.Call ("SetConfirmOrder", new { demo.userid, demo.accesscode, data = new {
 				clientfirstname = "陳大文", clientmobile = "91234567", address1 = "香港", couponamount = 117,
 				orderdetail = new [] { new { itemid = "P012", quantity = 1 } } } });
@@ -156,8 +138,8 @@ namespace IxsaLin.Tests
 		{
 			using var shop = new Shop ();
 			shop.Tap ("ic_face_white.png");
-			Fill (shop, "姓名/電話", "demo");
-			Fill (shop, "密碼", "demo1234");
+			shop.Fill ("姓名/電話", "demo");
+			shop.Fill ("密碼", "demo1234");
 			shop.Tap ("[ 登入 ]").Tap ("ic_face_white.png").Tap ("購買記錄");
 			Assert.StartsWith ("== 購買記錄 ==", shop.Screen);
 			Assert.Matches (@"2024-05-02 15:20\r?\n.*處理中\r?\n.*訂單:GC202405021001\r?\n.*總計:262\.20\r?\n.*送貨地址:香港九龍旺角彌敦道700號5樓A室", shop.Screen);

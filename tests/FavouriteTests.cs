@@ -6,12 +6,6 @@ namespace IxsaLin.Tests
 {
 	public class FavouriteTests
 	{
-		static void LogIn (Shop shop)
-		{
-			shop.Tap ("ic_face_white").Type ("entry:", "demo", 1).Type ("entry:", "demo1234", 2).Tap ("[ 登入 ]");
-			Assert.StartsWith ("== MainPage ==", shop.Screen);
-		}
-
 		// the heart of 錫蘭紅茶茶包, the fourth product of the new-products list
 		static string Heart (Shop shop) => Regex.Match (shop.Screen, @"錫蘭紅茶茶包\n(?:.*\n){5}.*image: (\S+)").Groups [1].Value;
 
@@ -19,9 +13,8 @@ namespace IxsaLin.Tests
 
 		static string[] ServerFavourites (Shop shop)
 		{
-			var login = shop.Call ("GetUserLogin", new { data = new { username = "demo", password = "demo1234" } }).GetProperty ("data");
-			var list = shop.Call ("GetFavouriteProductsList", new { userid = login.GetProperty ("userid").GetString (),
-				accesscode = login.GetProperty ("accesscode").GetString (), data = new { } });
+			var (userid, accesscode) = shop.Demo ();
+			var list = shop.Call ("GetFavouriteProductsList", new { userid, accesscode, data = new { } });
 			Assert.Equal ("true", list.GetProperty ("success").GetString ());
 			return list.GetProperty ("data").EnumerateArray ().Select (p => p.GetProperty ("name").GetString ()).ToArray ();
 		}
@@ -30,7 +23,8 @@ namespace IxsaLin.Tests
 		public void AMembersHeartedProductIsListedInMyFavourites ()
 		{
 			using var shop = new Shop ();
-			LogIn (shop);
+			shop.LogIn ();
+			Assert.StartsWith ("== MainPage ==", shop.Screen);
 			TapHeart (shop);
 			shop.Tap ("ic_face_white").Tap ("我的最愛");
 			Assert.StartsWith ("== FavouritePage ==", shop.Screen);
@@ -47,7 +41,8 @@ namespace IxsaLin.Tests
 			TapHeart (shop);
 			Assert.Equal ("ic_favorite_border.png", Heart (shop));
 
-			LogIn (shop);
+			shop.LogIn ();
+			Assert.StartsWith ("== MainPage ==", shop.Screen);
 			TapHeart (shop);
 			Assert.Equal ("ic_favorite.png", Heart (shop));
 			Assert.Equal (new [] { "錫蘭紅茶茶包" }, ServerFavourites (shop));

@@ -78,6 +78,30 @@ namespace IxsaLin.Tests
 
 		public Shop Type (string entry, string value, int nth = 1) => Do ($"type {Find (entry, nth)} {value}");
 
+		// an entry with no placeholder stands right after its label
+		public Shop Fill (string label, string value) => Do ($"type {Find (label) + 1} {value}");
+
+		// the demo member logged in from the main page's face icon
+		public Shop LogIn () => Tap ("ic_face_white.png").Fill ("姓名/電話", "demo").Fill ("密碼", "demo1234").Tap ("[ 登入 ]");
+
+		// the alerts ("! ...") that an action brings, one a line
+		public string Alerts (Action<Shop> act)
+		{
+			int from = Log.Length;
+			act (this);
+			return string.Join ("\n", Log.Substring (from).Split ('\n').Select (l => l.TrimEnd ('\r')).Where (l => l.StartsWith ("! ")));
+		}
+
+		// the count on the main page's basket badge
+		public string Badge => Regex.Match (Screen, @"\] 購物袋\r?\n\[\d+\] (\d+)").Groups [1].Value;
+
+		// userid and accesscode of the demo member, logged in straight at the server
+		public (string userid, string accesscode) Demo ()
+		{
+			var who = Call ("GetUserLogin", new { data = new { username = "demo", password = "demo1234" } }).GetProperty ("data");
+			return (who.GetProperty ("userid").GetString (), who.GetProperty ("accesscode").GetString ());
+		}
+
 		public Shop Answer (string answer)
 		{
 			lock (Answers)
