@@ -16,14 +16,14 @@ var store = new Store(JsonSerializer.Deserialize<StoreData>(File.ReadAllText(Pat
 
 var app = WebApplication.CreateBuilder(args).Build();
 
-// {anything}/api/{Method}; SetFavourite takes ADD or REM as a last segment (api/SetFavourite/ADD) or as ?action=
+// {anything}/api/{Method}; SetFavourite takes ADD or REM as a last segment (api/SetFavourite/ADD)
 app.MapPost("/{**path}", async (HttpContext ctx, string path) =>
 {
     var parts = (path ?? "").Split('/', StringSplitOptions.RemoveEmptyEntries);
     int i = Array.FindLastIndex(parts, p => p.Equals("api", StringComparison.OrdinalIgnoreCase));
     if (i < 0 || i + 1 >= parts.Length) return Results.NotFound();
     string method = parts[i + 1].ToLowerInvariant();
-    string action = i + 2 < parts.Length ? parts[i + 2] : ctx.Request.Query["action"].ToString();
+    string action = i + 2 < parts.Length ? parts[i + 2] : null;
     string body = await new StreamReader(ctx.Request.Body).ReadToEndAsync();
 
     Req<T> R<T>() => string.IsNullOrWhiteSpace(body) ? new() : JsonSerializer.Deserialize<Req<T>>(body, json) ?? new();

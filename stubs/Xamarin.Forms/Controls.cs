@@ -1,7 +1,6 @@
 // Stand-in for Xamarin.Forms (not served here): written from this project's callers; no layout, no drawing.
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 
@@ -9,21 +8,14 @@ namespace Xamarin.Forms
 {
 	public enum TextAlignment { Start, Center, End }
 
-	[Flags]
-	public enum FontAttributes { None = 0, Bold = 1, Italic = 2 }
+	public enum FontAttributes { None, Bold }
 
 	[ContentProperty("Text")]
 	public class Label : View
 	{
 		public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(Label), null);
 		public static readonly BindableProperty FormattedTextProperty = BindableProperty.Create(nameof(FormattedText), typeof(FormattedString), typeof(Label), null,
-			propertyChanged: (b, o, n) =>
-			{
-				if (o is FormattedString old)
-					old.Parent = null;
-				if (n is FormattedString fs)
-					fs.Parent = (Label)b;
-			});
+			propertyChanged: (b, o, n) => ((FormattedString)n).Parent = (Label)b);
 		public static readonly BindableProperty TextColorProperty = BindableProperty.Create(nameof(TextColor), typeof(Color), typeof(Label), Color.Default);
 		public static readonly BindableProperty FontSizeProperty = BindableProperty.Create(nameof(FontSize), typeof(double), typeof(Label), -1d);
 		public static readonly BindableProperty FontAttributesProperty = BindableProperty.Create(nameof(FontAttributes), typeof(FontAttributes), typeof(Label), FontAttributes.None);
@@ -151,39 +143,10 @@ namespace Xamarin.Forms
 		}
 	}
 
-	public class TextChangedEventArgs : EventArgs
+	public class Entry : View
 	{
-		public TextChangedEventArgs(string oldTextValue, string newTextValue)
-		{
-			OldTextValue = oldTextValue;
-			NewTextValue = newTextValue;
-		}
-
-		public string OldTextValue { get; }
-		public string NewTextValue { get; }
-	}
-
-	public class InputView : View
-	{
-		public static readonly BindableProperty KeyboardProperty = BindableProperty.Create(nameof(Keyboard), typeof(Keyboard), typeof(InputView), Keyboard.Default);
-
-		public Keyboard Keyboard
-		{
-			get { return (Keyboard)GetValue(KeyboardProperty); }
-			set { SetValue(KeyboardProperty, value); }
-		}
-
-		internal static BindableProperty TextPropertyFor(Type owner) => BindableProperty.Create("Text", typeof(string), owner, null, BindingMode.TwoWay,
-			propertyChanged: (b, o, n) => ((InputView)b).OnTextChanged((string)o, (string)n));
-
-		internal virtual void OnTextChanged(string oldValue, string newValue)
-		{
-		}
-	}
-
-	public class Entry : InputView
-	{
-		public static readonly BindableProperty TextProperty = TextPropertyFor(typeof(Entry));
+		public static readonly BindableProperty KeyboardProperty = BindableProperty.Create(nameof(Keyboard), typeof(Keyboard), typeof(Entry), Keyboard.Default);
+		public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(Entry), null);
 		public static readonly BindableProperty PlaceholderProperty = BindableProperty.Create(nameof(Placeholder), typeof(string), typeof(Entry), null);
 		public static readonly BindableProperty TextColorProperty = BindableProperty.Create(nameof(TextColor), typeof(Color), typeof(Entry), Color.Default);
 		public static readonly BindableProperty IsPasswordProperty = BindableProperty.Create(nameof(IsPassword), typeof(bool), typeof(Entry), false);
@@ -212,44 +175,42 @@ namespace Xamarin.Forms
 			set { SetValue(IsPasswordProperty, value); }
 		}
 
-		public event EventHandler<TextChangedEventArgs> TextChanged;
-
-		internal override void OnTextChanged(string oldValue, string newValue) => TextChanged?.Invoke(this, new TextChangedEventArgs(oldValue, newValue));
+		public Keyboard Keyboard
+		{
+			get { return (Keyboard)GetValue(KeyboardProperty); }
+			set { SetValue(KeyboardProperty, value); }
+		}
 	}
 
-	public class Editor : InputView
+	public class Editor : View
 	{
-		public static readonly BindableProperty TextProperty = TextPropertyFor(typeof(Editor));
+		public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(Editor), null);
 
 		public string Text
 		{
 			get { return (string)GetValue(TextProperty); }
 			set { SetValue(TextProperty, value); }
 		}
-
-		public event EventHandler<TextChangedEventArgs> TextChanged;
-
-		internal override void OnTextChanged(string oldValue, string newValue) => TextChanged?.Invoke(this, new TextChangedEventArgs(oldValue, newValue));
 	}
 
 	public class Picker : View
 	{
-		public static readonly BindableProperty SelectedIndexProperty = BindableProperty.Create(nameof(SelectedIndex), typeof(int), typeof(Picker), -1, BindingMode.TwoWay,
-			propertyChanged: (b, o, n) => ((Picker)b).SelectedIndexChanged?.Invoke(b, EventArgs.Empty),
-			coerceValue: (b, v) => Math.Max(-1, Math.Min((int)v, ((Picker)b).Items.Count - 1)));
+		public static readonly BindableProperty SelectedIndexProperty = BindableProperty.Create(nameof(SelectedIndex), typeof(int), typeof(Picker), -1,
+			propertyChanged: (b, o, n) => ((Picker)b).SelectedIndexChanged?.Invoke(b, EventArgs.Empty));
 
-		public IList<string> Items { get; } = new ObservableCollection<string>();
+		public IList<string> Items { get; } = new List<string>();
 
+		// An index past the items picks the last one.
 		public int SelectedIndex
 		{
 			get { return (int)GetValue(SelectedIndexProperty); }
-			set { SetValue(SelectedIndexProperty, value); }
+			set { SetValue(SelectedIndexProperty, Math.Max(-1, Math.Min(value, Items.Count - 1))); }
 		}
 
 		public event EventHandler SelectedIndexChanged;
 	}
 
-	public enum Aspect { AspectFit, AspectFill, Fill }
+	public enum Aspect { AspectFit, AspectFill }
 
 	public class Image : View
 	{
@@ -281,8 +242,6 @@ namespace Xamarin.Forms
 	public class UrlWebViewSource : WebViewSource
 	{
 		public string Url { get; set; }
-
-		public override string ToString() => Url;
 	}
 
 	public class WebView : View
@@ -296,21 +255,7 @@ namespace Xamarin.Forms
 		}
 	}
 
-	public abstract class GestureRecognizer : Element, IGestureRecognizer
-	{
-	}
-
-	public class TappedEventArgs : EventArgs
-	{
-		public TappedEventArgs(object parameter)
-		{
-			Parameter = parameter;
-		}
-
-		public object Parameter { get; }
-	}
-
-	public class TapGestureRecognizer : GestureRecognizer
+	public class TapGestureRecognizer : Element
 	{
 		public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(TapGestureRecognizer), null);
 		public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(TapGestureRecognizer), null);
@@ -337,7 +282,7 @@ namespace Xamarin.Forms
 			var command = Command;
 			if (command != null && command.CanExecute(CommandParameter))
 				command.Execute(CommandParameter);
-			Tapped?.Invoke(sender, new TappedEventArgs(CommandParameter));
+			Tapped?.Invoke(sender, EventArgs.Empty);
 		}
 	}
 }

@@ -22,7 +22,6 @@ namespace Xamarin.Forms
 				_parent = value;
 				if (value != null)
 					SetInheritedBindingContext(value.BindingContext);
-				OnPropertyChanged();
 			}
 		}
 
@@ -32,36 +31,21 @@ namespace Xamarin.Forms
 		public virtual IEnumerable<Element> LogicalChildren => Enumerable.Empty<Element>();
 
 		internal override IEnumerable<BindableObject> ContextChildren => LogicalChildren;
-
-		public object FindByName(string name)
-		{
-			for (var e = this; e != null; e = e.Parent)
-				if (e.NameScope != null)
-					return e.NameScope.Find(name);
-			return null;
-		}
 	}
 
 	internal sealed class NameScope
 	{
 		readonly Dictionary<string, object> _names = new Dictionary<string, object>();
 
-		public void Register(string name, object value)
-		{
-			if (_names.ContainsKey(name))
-				throw new ArgumentException("An element with the name \"" + name + "\" already exists in this NameScope");
-			_names[name] = value;
-		}
+		public void Register(string name, object value) => _names[name] = value;
 
 		public object Find(string name) => _names.TryGetValue(name, out var v) ? v : null;
 	}
 
 	public static class NameScopeExtensions
 	{
-		public static T FindByName<T>(this Element element, string name)
-		{
-			return (T)element.FindByName(name);
-		}
+		// The generated InitializeComponent's look-up of an x:Name in its XAML root's names.
+		public static T FindByName<T>(this Element element, string name) => (T)element.NameScope.Find(name);
 	}
 
 	// A list whose items become children of its owner (their Parent is set, so BindingContext flows down).
@@ -79,22 +63,6 @@ namespace Xamarin.Forms
 			base.InsertItem(index, item);
 			if (item is Element e)
 				e.Parent = _owner;
-		}
-
-		protected override void SetItem(int index, T item)
-		{
-			if (this[index] is Element old)
-				old.Parent = null;
-			base.SetItem(index, item);
-			if (item is Element e)
-				e.Parent = _owner;
-		}
-
-		protected override void RemoveItem(int index)
-		{
-			if (this[index] is Element old)
-				old.Parent = null;
-			base.RemoveItem(index);
 		}
 
 		protected override void ClearItems()
@@ -118,14 +86,9 @@ namespace Xamarin.Forms
 		public static readonly BindableProperty OpacityProperty = BindableProperty.Create(nameof(Opacity), typeof(double), typeof(VisualElement), 1d);
 		public static readonly BindableProperty ScaleProperty = BindableProperty.Create(nameof(Scale), typeof(double), typeof(VisualElement), 1d);
 		public static readonly BindableProperty StyleProperty = BindableProperty.Create(nameof(Style), typeof(Style), typeof(VisualElement), null,
-			propertyChanged: (b, o, n) =>
-			{
-				((Style)o)?.Unapply(b);
-				((Style)n)?.Apply(b);
-			});
+			propertyChanged: (b, o, n) => ((Style)n)?.Apply(b));
 
 		NavigationProxy _navigation;
-		ResourceDictionary _resources;
 
 		public bool IsVisible
 		{
@@ -191,18 +154,6 @@ namespace Xamarin.Forms
 		public INavigation Navigation => _navigation ?? (_navigation = new NavigationProxy(this));
 
 		internal NavigationProxy NavigationProxy => (NavigationProxy)Navigation;
-
-		public ResourceDictionary Resources
-		{
-			get { return _resources ?? (_resources = new ResourceDictionary()); }
-			set { _resources = value; }
-		}
-
-		internal bool HasResources => _resources != null;
-	}
-
-	public interface IGestureRecognizer
-	{
 	}
 
 	public class View : VisualElement
@@ -212,7 +163,7 @@ namespace Xamarin.Forms
 
 		public View()
 		{
-			GestureRecognizers = new ElementCollection<IGestureRecognizer>(this);
+			GestureRecognizers = new ElementCollection<TapGestureRecognizer>(this);
 		}
 
 		public LayoutOptions HorizontalOptions
@@ -227,10 +178,9 @@ namespace Xamarin.Forms
 			set { SetValue(VerticalOptionsProperty, value); }
 		}
 
-		public IList<IGestureRecognizer> GestureRecognizers { get; }
+		public IList<TapGestureRecognizer> GestureRecognizers { get; }
 
-		internal override IEnumerable<BindableObject> ContextChildren =>
-			base.ContextChildren.Concat(GestureRecognizers.OfType<BindableObject>());
+		internal override IEnumerable<BindableObject> ContextChildren => base.ContextChildren.Concat(GestureRecognizers);
 	}
 
 	public static class ViewExtensions

@@ -1,7 +1,6 @@
 // Stand-in for Xamarin.Forms (not served here): written from this project's callers; no layout, no drawing.
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Linq;
 
 namespace Xamarin.Forms
@@ -68,19 +67,8 @@ namespace Xamarin.Forms
 		}
 	}
 
-	[ContentProperty("Content")]
-	public class ScrollView : Layout
+	public class ScrollView : ContentView
 	{
-		public static readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(View), typeof(ScrollView), null,
-			propertyChanged: (b, o, n) => ContentView.Reparent(b, o, n));
-
-		public View Content
-		{
-			get { return (View)GetValue(ContentProperty); }
-			set { SetValue(ContentProperty, value); }
-		}
-
-		public override IEnumerable<Element> LogicalChildren => Content == null ? Enumerable.Empty<Element>() : new Element[] { Content };
 	}
 
 	public enum StackOrientation { Vertical, Horizontal }
@@ -115,20 +103,12 @@ namespace Xamarin.Forms
 		public GridLength Width { get; set; } = GridLength.Star;
 	}
 
-	public sealed class RowDefinitionCollection : Collection<RowDefinition>
-	{
-	}
-
-	public sealed class ColumnDefinitionCollection : Collection<ColumnDefinition>
-	{
-	}
-
 	public class Grid : Layout<View>
 	{
-		public static readonly BindableProperty RowProperty = BindableProperty.CreateAttached("Row", typeof(int), typeof(Grid), 0);
-		public static readonly BindableProperty ColumnProperty = BindableProperty.CreateAttached("Column", typeof(int), typeof(Grid), 0);
-		public static readonly BindableProperty RowSpanProperty = BindableProperty.CreateAttached("RowSpan", typeof(int), typeof(Grid), 1);
-		public static readonly BindableProperty ColumnSpanProperty = BindableProperty.CreateAttached("ColumnSpan", typeof(int), typeof(Grid), 1);
+		public static readonly BindableProperty RowProperty = BindableProperty.Create("Row", typeof(int), typeof(Grid), 0);
+		public static readonly BindableProperty ColumnProperty = BindableProperty.Create("Column", typeof(int), typeof(Grid), 0);
+		public static readonly BindableProperty RowSpanProperty = BindableProperty.Create("RowSpan", typeof(int), typeof(Grid), 1);
+		public static readonly BindableProperty ColumnSpanProperty = BindableProperty.Create("ColumnSpan", typeof(int), typeof(Grid), 1);
 		public static readonly BindableProperty RowSpacingProperty = BindableProperty.Create(nameof(RowSpacing), typeof(double), typeof(Grid), 6d);
 		public static readonly BindableProperty ColumnSpacingProperty = BindableProperty.Create(nameof(ColumnSpacing), typeof(double), typeof(Grid), 6d);
 
@@ -145,10 +125,10 @@ namespace Xamarin.Forms
 
 			public void Add(View view, int left, int right, int top, int bottom)
 			{
-				SetColumn(view, left);
-				SetColumnSpan(view, right - left);
-				SetRow(view, top);
-				SetRowSpan(view, bottom - top);
+				view.SetValue(ColumnProperty, left);
+				view.SetValue(ColumnSpanProperty, right - left);
+				view.SetValue(RowProperty, top);
+				view.SetValue(RowSpanProperty, bottom - top);
 				Add(view);
 			}
 		}
@@ -157,9 +137,9 @@ namespace Xamarin.Forms
 
 		public new IGridList<View> Children => (GridChildren)InternalChildren;
 
-		public RowDefinitionCollection RowDefinitions { get; set; } = new RowDefinitionCollection();
+		public IList<RowDefinition> RowDefinitions { get; } = new List<RowDefinition>();
 
-		public ColumnDefinitionCollection ColumnDefinitions { get; set; } = new ColumnDefinitionCollection();
+		public IList<ColumnDefinition> ColumnDefinitions { get; } = new List<ColumnDefinition>();
 
 		public double RowSpacing
 		{
@@ -172,60 +152,26 @@ namespace Xamarin.Forms
 			get { return (double)GetValue(ColumnSpacingProperty); }
 			set { SetValue(ColumnSpacingProperty, value); }
 		}
-
-		public static int GetRow(BindableObject bindable) => (int)bindable.GetValue(RowProperty);
-		public static int GetColumn(BindableObject bindable) => (int)bindable.GetValue(ColumnProperty);
-		public static void SetRow(BindableObject bindable, int value) => bindable.SetValue(RowProperty, value);
-		public static void SetColumn(BindableObject bindable, int value) => bindable.SetValue(ColumnProperty, value);
-		public static void SetRowSpan(BindableObject bindable, int value) => bindable.SetValue(RowSpanProperty, value);
-		public static void SetColumnSpan(BindableObject bindable, int value) => bindable.SetValue(ColumnSpanProperty, value);
 	}
 
-	[Flags]
-	public enum AbsoluteLayoutFlags
-	{
-		None = 0,
-		XProportional = 1,
-		YProportional = 2,
-		WidthProportional = 4,
-		HeightProportional = 8,
-		PositionProportional = XProportional | YProportional,
-		SizeProportional = WidthProportional | HeightProportional,
-		All = PositionProportional | SizeProportional
-	}
+	public enum AbsoluteLayoutFlags { None = 0, PositionProportional = 3, WidthProportional = 4, HeightProportional = 8, All = 15 }
 
 	public class AbsoluteLayout : Layout<View>
 	{
-		public static readonly BindableProperty LayoutBoundsProperty = BindableProperty.CreateAttached("LayoutBounds", typeof(Rectangle), typeof(AbsoluteLayout), default(Rectangle));
-		public static readonly BindableProperty LayoutFlagsProperty = BindableProperty.CreateAttached("LayoutFlags", typeof(AbsoluteLayoutFlags), typeof(AbsoluteLayout), AbsoluteLayoutFlags.None);
+		public static readonly BindableProperty LayoutBoundsProperty = BindableProperty.Create("LayoutBounds", typeof(Rectangle), typeof(AbsoluteLayout), default(Rectangle));
+		public static readonly BindableProperty LayoutFlagsProperty = BindableProperty.Create("LayoutFlags", typeof(AbsoluteLayoutFlags), typeof(AbsoluteLayout), AbsoluteLayoutFlags.None);
 	}
 
-	public enum ConstraintType { RelativeToParent, RelativeToView, Constant }
-
-	// What a {ConstraintExpression} says; kept, never computed (there is no layout).
+	// What a {ConstraintExpression} gives; there is no layout to compute it for.
 	public sealed class Constraint
 	{
-		internal Constraint(ConstraintType type, string elementName, string property, double factor, double constant)
-		{
-			Type = type;
-			ElementName = elementName;
-			Property = property;
-			Factor = factor;
-			Constant = constant;
-		}
-
-		public ConstraintType Type { get; }
-		public string ElementName { get; }
-		public string Property { get; }
-		public double Factor { get; }
-		public double Constant { get; }
 	}
 
 	public class RelativeLayout : Layout<View>
 	{
-		public static readonly BindableProperty XConstraintProperty = BindableProperty.CreateAttached("XConstraint", typeof(Constraint), typeof(RelativeLayout), null);
-		public static readonly BindableProperty YConstraintProperty = BindableProperty.CreateAttached("YConstraint", typeof(Constraint), typeof(RelativeLayout), null);
-		public static readonly BindableProperty WidthConstraintProperty = BindableProperty.CreateAttached("WidthConstraint", typeof(Constraint), typeof(RelativeLayout), null);
-		public static readonly BindableProperty HeightConstraintProperty = BindableProperty.CreateAttached("HeightConstraint", typeof(Constraint), typeof(RelativeLayout), null);
+		public static readonly BindableProperty XConstraintProperty = BindableProperty.Create("XConstraint", typeof(Constraint), typeof(RelativeLayout), null);
+		public static readonly BindableProperty YConstraintProperty = BindableProperty.Create("YConstraint", typeof(Constraint), typeof(RelativeLayout), null);
+		public static readonly BindableProperty WidthConstraintProperty = BindableProperty.Create("WidthConstraint", typeof(Constraint), typeof(RelativeLayout), null);
+		public static readonly BindableProperty HeightConstraintProperty = BindableProperty.Create("HeightConstraint", typeof(Constraint), typeof(RelativeLayout), null);
 	}
 }

@@ -23,12 +23,8 @@ namespace Xamarin.Forms
 			get { return _view; }
 			set
 			{
-				if (_view != null)
-					_view.Parent = null;
 				_view = value;
-				if (value != null)
-					value.Parent = this;
-				OnPropertyChanged();
+				value.Parent = this;
 			}
 		}
 
@@ -37,56 +33,14 @@ namespace Xamarin.Forms
 
 	public class DataTemplate
 	{
-		Func<object> _loadTemplate;
+		// What the XAML loader makes of the template's element.
+		internal Func<object> LoadTemplate;
 
-		public DataTemplate()
-		{
-		}
-
-		public DataTemplate(Type type)
-		{
-			_loadTemplate = () => Activator.CreateInstance(type);
-		}
-
-		public DataTemplate(Func<object> loadTemplate)
-		{
-			_loadTemplate = loadTemplate;
-		}
-
-		internal Func<object> LoadTemplate
-		{
-			get { return _loadTemplate; }
-			set { _loadTemplate = value; }
-		}
-
-		public object CreateContent()
-		{
-			if (_loadTemplate == null)
-				throw new InvalidOperationException("The DataTemplate has no content");
-			return _loadTemplate();
-		}
-	}
-
-	public class SelectedItemChangedEventArgs : EventArgs
-	{
-		public SelectedItemChangedEventArgs(object selectedItem)
-		{
-			SelectedItem = selectedItem;
-		}
-
-		public object SelectedItem { get; }
+		public object CreateContent() => LoadTemplate();
 	}
 
 	public class ItemTappedEventArgs : EventArgs
 	{
-		public ItemTappedEventArgs(object group, object item)
-		{
-			Group = group;
-			Item = item;
-		}
-
-		public object Group { get; }
-		public object Item { get; }
 	}
 
 	public enum SeparatorVisibility { Default, None }
@@ -99,11 +53,11 @@ namespace Xamarin.Forms
 			propertyChanged: (b, o, n) => ((ListView)b).OnItemsSourceChanged((IEnumerable)o, (IEnumerable)n));
 		public static readonly BindableProperty ItemTemplateProperty = BindableProperty.Create(nameof(ItemTemplate), typeof(DataTemplate), typeof(ListView), null,
 			propertyChanged: (b, o, n) => ((ListView)b).Rebuild());
-		public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create(nameof(SelectedItem), typeof(object), typeof(ListView), null, BindingMode.OneWayToSource,
-			propertyChanged: (b, o, n) => ((ListView)b).ItemSelected?.Invoke(b, new SelectedItemChangedEventArgs(n)));
+		public static readonly BindableProperty SelectedItemProperty = BindableProperty.Create(nameof(SelectedItem), typeof(object), typeof(ListView), null,
+			propertyChanged: (b, o, n) => ((ListView)b).ItemSelected?.Invoke(b, EventArgs.Empty));
 		public static readonly BindableProperty IsPullToRefreshEnabledProperty = BindableProperty.Create(nameof(IsPullToRefreshEnabled), typeof(bool), typeof(ListView), false);
 		public static readonly BindableProperty RefreshCommandProperty = BindableProperty.Create(nameof(RefreshCommand), typeof(ICommand), typeof(ListView), null);
-		public static readonly BindableProperty IsRefreshingProperty = BindableProperty.Create(nameof(IsRefreshing), typeof(bool), typeof(ListView), false, BindingMode.TwoWay);
+		public static readonly BindableProperty IsRefreshingProperty = BindableProperty.Create(nameof(IsRefreshing), typeof(bool), typeof(ListView), false);
 		public static readonly BindableProperty SeparatorVisibilityProperty = BindableProperty.Create(nameof(SeparatorVisibility), typeof(SeparatorVisibility), typeof(ListView), SeparatorVisibility.Default);
 		public static readonly BindableProperty SeparatorColorProperty = BindableProperty.Create(nameof(SeparatorColor), typeof(Color), typeof(ListView), Color.Default);
 		public static readonly BindableProperty HasUnevenRowsProperty = BindableProperty.Create(nameof(HasUnevenRows), typeof(bool), typeof(ListView), false);
@@ -171,7 +125,7 @@ namespace Xamarin.Forms
 			set { SetValue(RowHeightProperty, value); }
 		}
 
-		public event EventHandler<SelectedItemChangedEventArgs> ItemSelected;
+		public event EventHandler ItemSelected;
 		public event EventHandler<ItemTappedEventArgs> ItemTapped;
 
 		// The rows, in item order.
@@ -182,7 +136,7 @@ namespace Xamarin.Forms
 		{
 			var item = _cells[index].BindingContext;
 			SelectedItem = item;
-			ItemTapped?.Invoke(this, new ItemTappedEventArgs(null, item));
+			ItemTapped?.Invoke(this, new ItemTappedEventArgs());
 		}
 
 		void OnItemsSourceChanged(IEnumerable oldValue, IEnumerable newValue)
@@ -217,7 +171,6 @@ namespace Xamarin.Forms
 					_cells.Add(cell);
 				}
 			}
-			OnPropertyChanged(nameof(LogicalChildren));
 		}
 	}
 }

@@ -9,7 +9,6 @@ namespace Xamarin.Forms
 	public class Application : Element
 	{
 		Page _mainPage;
-		ResourceDictionary _resources;
 
 		public Application()
 		{
@@ -28,19 +27,10 @@ namespace Xamarin.Forms
 				_mainPage = value;
 				if (value != null)
 					value.Parent = this;
-				OnPropertyChanged();
 			}
 		}
 
-		public ResourceDictionary Resources
-		{
-			get { return _resources ?? (_resources = new ResourceDictionary()); }
-			set
-			{
-				_resources = value;
-				DynamicResourceRef.KeyChanged(null);
-			}
-		}
+		public ResourceDictionary Resources { get; set; } = new ResourceDictionary();
 
 		public override IEnumerable<Element> LogicalChildren => _mainPage == null ? Enumerable.Empty<Element>() : new Element[] { _mainPage };
 	}
@@ -96,18 +86,16 @@ namespace Xamarin.Forms
 
 	public class NavigationPage : Page
 	{
-		public static readonly BindableProperty HasNavigationBarProperty = BindableProperty.CreateAttached("HasNavigationBar", typeof(bool), typeof(NavigationPage), true);
+		public static readonly BindableProperty HasNavigationBarProperty = BindableProperty.Create("HasNavigationBar", typeof(bool), typeof(NavigationPage), true);
 
 		readonly List<Page> _stack = new List<Page>();
 
 		public NavigationPage(Page root)
 		{
-			Push(root);
+			PushAsync(root, false);
 		}
 
 		public static void SetHasNavigationBar(BindableObject page, bool value) => page.SetValue(HasNavigationBarProperty, value);
-
-		public static bool GetHasNavigationBar(BindableObject page) => (bool)page.GetValue(HasNavigationBarProperty);
 
 		public Page CurrentPage => _stack.Count == 0 ? null : _stack[_stack.Count - 1];
 
@@ -115,15 +103,16 @@ namespace Xamarin.Forms
 
 		public override IEnumerable<Element> LogicalChildren => _stack.ToList();
 
-		public Task PushAsync(Page page) => PushAsync(page, true);
-
 		public Task PushAsync(Page page, bool animated)
 		{
-			Push(page);
+			if (_stack.Contains(page))
+				throw new InvalidOperationException("Page must not already be on the NavigationPage");
+			page.Parent = this;
+			_stack.Add(page);
+			// Pushes the page asked for before it was on a NavigationPage are carried out now.
+			page.NavigationProxy.Flush(this);
 			return Task.CompletedTask;
 		}
-
-		public Task<Page> PopAsync() => PopAsync(true);
 
 		public Task<Page> PopAsync(bool animated)
 		{
@@ -132,21 +121,7 @@ namespace Xamarin.Forms
 			var page = _stack[_stack.Count - 1];
 			_stack.RemoveAt(_stack.Count - 1);
 			page.Parent = null;
-			OnPropertyChanged(nameof(CurrentPage));
 			return Task.FromResult(page);
-		}
-
-		void Push(Page page)
-		{
-			if (page == null)
-				throw new ArgumentNullException(nameof(page));
-			if (_stack.Contains(page))
-				throw new InvalidOperationException("Page must not already be on the NavigationPage");
-			page.Parent = this;
-			_stack.Add(page);
-			OnPropertyChanged(nameof(CurrentPage));
-			// Pushes the page asked for before it was on a NavigationPage are carried out now.
-			page.NavigationProxy.Flush(this);
 		}
 	}
 
@@ -160,21 +135,13 @@ namespace Xamarin.Forms
 		public Page Master
 		{
 			get { return _master; }
-			set
-			{
-				Swap(ref _master, value);
-				OnPropertyChanged();
-			}
+			set { Swap(ref _master, value); }
 		}
 
 		public Page Detail
 		{
 			get { return _detail; }
-			set
-			{
-				Swap(ref _detail, value);
-				OnPropertyChanged();
-			}
+			set { Swap(ref _detail, value); }
 		}
 
 		public bool IsPresented

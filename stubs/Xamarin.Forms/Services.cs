@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Input;
-using Xamarin.Forms.Internals;
 
 namespace Xamarin.Forms
 {
@@ -16,24 +15,7 @@ namespace Xamarin.Forms
 
 		public static double GetNamedSize(NamedSize size, Type targetElementType)
 		{
-			switch (size)
-			{
-				case NamedSize.Micro: return 10;
-				case NamedSize.Small: return 14;
-				case NamedSize.Medium: return 17;
-				case NamedSize.Large: return 22;
-				default: return 14;
-			}
-		}
-
-		// Posted to the UI loop when one runs; run at once otherwise.
-		public static void BeginInvokeOnMainThread(Action action)
-		{
-			var loop = UiLoop.Running;
-			if (loop != null)
-				loop.Post(_ => action(), null);
-			else
-				action();
+			return size == NamedSize.Small ? 14 : size == NamedSize.Medium ? 17 : 22;
 		}
 	}
 
@@ -42,13 +24,13 @@ namespace Xamarin.Forms
 		readonly Action<object> _execute;
 		readonly Func<object, bool> _canExecute;
 
-		public Command(Action<object> execute, Func<object, bool> canExecute = null)
+		public Command(Action<object> execute, Func<object, bool> canExecute)
 		{
-			_execute = execute ?? throw new ArgumentNullException(nameof(execute));
+			_execute = execute;
 			_canExecute = canExecute;
 		}
 
-		public Command(Action execute) : this(o => execute())
+		public Command(Action execute) : this(o => execute(), null)
 		{
 		}
 
@@ -56,21 +38,16 @@ namespace Xamarin.Forms
 		{
 		}
 
-		public event EventHandler CanExecuteChanged;
+		// Never raised: no command here changes whether it can run.
+		public event EventHandler CanExecuteChanged { add { } remove { } }
 
 		public bool CanExecute(object parameter) => _canExecute == null || _canExecute(parameter);
 
 		public void Execute(object parameter) => _execute(parameter);
-
-		public void ChangeCanExecute() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
 	}
 
 	public sealed class Command<T> : Command
 	{
-		public Command(Action<T> execute) : base(o => execute((T)o))
-		{
-		}
-
 		public Command(Action<T> execute, Func<T, bool> canExecute) : base(o => execute((T)o), o => canExecute((T)o))
 		{
 		}
@@ -86,7 +63,6 @@ namespace Xamarin.Forms
 			public Delegate StrongCallback;
 			public WeakReference CallbackTarget;
 			public MethodInfo Method;
-			public object Source;
 
 			public bool TryInvoke(object[] args)
 			{
@@ -112,33 +88,29 @@ namespace Xamarin.Forms
 
 		static readonly Dictionary<(string, Type, Type), List<Subscription>> s_subscriptions = new Dictionary<(string, Type, Type), List<Subscription>>();
 
-		public static void Subscribe<TSender>(object subscriber, string message, Action<TSender> callback, TSender source = null) where TSender : class
+		public static void Subscribe<TSender>(object subscriber, string message, Action<TSender> callback) where TSender : class
 		{
-			Add(subscriber, (message, typeof(TSender), null), callback, source);
+			Add(subscriber, (message, typeof(TSender), null), callback);
 		}
 
-		public static void Subscribe<TSender, TArgs>(object subscriber, string message, Action<TSender, TArgs> callback, TSender source = null) where TSender : class
+		public static void Subscribe<TSender, TArgs>(object subscriber, string message, Action<TSender, TArgs> callback) where TSender : class
 		{
-			Add(subscriber, (message, typeof(TSender), typeof(TArgs)), callback, source);
+			Add(subscriber, (message, typeof(TSender), typeof(TArgs)), callback);
 		}
 
 		public static void Send<TSender>(TSender sender, string message) where TSender : class
 		{
-			Invoke((message, typeof(TSender), null), sender, new object[] { sender });
+			Invoke((message, typeof(TSender), null), new object[] { sender });
 		}
 
 		public static void Send<TSender, TArgs>(TSender sender, string message, TArgs args) where TSender : class
 		{
-			Invoke((message, typeof(TSender), typeof(TArgs)), sender, new object[] { sender, args });
+			Invoke((message, typeof(TSender), typeof(TArgs)), new object[] { sender, args });
 		}
 
-		static void Add(object subscriber, (string, Type, Type) key, Delegate callback, object source)
+		static void Add(object subscriber, (string, Type, Type) key, Delegate callback)
 		{
-			if (subscriber == null)
-				throw new ArgumentNullException(nameof(subscriber));
-			if (callback == null)
-				throw new ArgumentNullException(nameof(callback));
-			var subscription = new Subscription { Subscriber = new WeakReference(subscriber), Source = source };
+			var subscription = new Subscription { Subscriber = new WeakReference(subscriber) };
 			if (callback.Target == subscriber)
 			{
 				subscription.CallbackTarget = new WeakReference(callback.Target);
@@ -154,7 +126,7 @@ namespace Xamarin.Forms
 			}
 		}
 
-		static void Invoke((string, Type, Type) key, object sender, object[] args)
+		static void Invoke((string, Type, Type) key, object[] args)
 		{
 			List<Subscription> list;
 			lock (s_subscriptions)
@@ -164,53 +136,33 @@ namespace Xamarin.Forms
 				list = all.ToList();
 			}
 			foreach (var subscription in list)
-			{
-				if (subscription.Source != null && subscription.Source != sender)
-					continue;
 				if (!subscription.TryInvoke(args))
 					lock (s_subscriptions)
 						s_subscriptions[key].Remove(subscription);
-			}
 		}
 	}
 
 	public static class DependencyService
 	{
-		static readonly List<Type> s_types = new List<Type>();
+		static readonly Dictionary<Type, Type> s_types = new Dictionary<Type, Type>();
 		static readonly Dictionary<Type, object> s_instances = new Dictionary<Type, object>();
-
-		public static void Register<T>() where T : class
-		{
-			Add(typeof(T));
-		}
 
 		public static void Register<T, TImpl>() where T : class where TImpl : class, T
 		{
-			Add(typeof(TImpl));
-		}
-
-		static void Add(Type type)
-		{
 			lock (s_types)
 			{
-				s_types.Add(type);
-				foreach (var key in s_instances.Keys.Where(k => k.IsAssignableFrom(type)).ToList())
-					s_instances.Remove(key);
+				s_types[typeof(T)] = typeof(TImpl);
+				s_instances.Remove(typeof(T));
 			}
 		}
 
-		// One instance per asked-for type, of the type registered last that fits; null when none does.
+		// One instance per asked-for type, of the type registered for it last; null when none is.
 		public static T Get<T>() where T : class
 		{
 			lock (s_types)
 			{
-				if (s_instances.TryGetValue(typeof(T), out var instance))
-					return (T)instance;
-				var type = s_types.LastOrDefault(t => typeof(T).IsAssignableFrom(t));
-				if (type == null)
-					return null;
-				instance = Activator.CreateInstance(type);
-				s_instances[typeof(T)] = instance;
+				if (!s_instances.TryGetValue(typeof(T), out var instance) && s_types.TryGetValue(typeof(T), out var type))
+					s_instances[typeof(T)] = instance = Activator.CreateInstance(type);
 				return (T)instance;
 			}
 		}

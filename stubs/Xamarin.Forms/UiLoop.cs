@@ -21,54 +21,35 @@ namespace Xamarin.Forms.Internals
 		bool _executing;
 		int _operations;
 
-		// The loop that is running, if any.
-		internal static UiLoop Running => s_running;
-
-		// Errors that escape posted work (an async void handler that throws). With no handler, Run() rethrows them.
-		public event Action<Exception> UnhandledException;
-
 		bool OnLoopThread => Thread.CurrentThread == _thread;
 
+		// Errors that escape posted work (an async void handler that throws) end the loop.
 		public void Run()
 		{
-			var previous = Current;
 			_thread = Thread.CurrentThread;
 			SetSynchronizationContext(this);
 			s_running = this;
-			try
+			while (true)
 			{
-				while (true)
+				(SendOrPostCallback Callback, object State) item;
+				lock (_lock)
 				{
-					(SendOrPostCallback Callback, object State) item;
-					lock (_lock)
-					{
-						while (_queue.Count == 0 && !_stopped)
-							Monitor.Wait(_lock);
-						if (_stopped)
-							break;
-						item = _queue.Dequeue();
-						_executing = true;
-					}
-					try
-					{
-						item.Callback(item.State);
-					}
-					catch (Exception e) when (UnhandledException != null)
-					{
-						UnhandledException(e);
-					}
-					finally
-					{
-						lock (_lock)
-							_executing = false;
-					}
+					while (_queue.Count == 0 && !_stopped)
+						Monitor.Wait(_lock);
+					if (_stopped)
+						break;
+					item = _queue.Dequeue();
+					_executing = true;
 				}
-			}
-			finally
-			{
-				if (s_running == this)
-					s_running = null;
-				SetSynchronizationContext(previous);
+				try
+				{
+					item.Callback(item.State);
+				}
+				finally
+				{
+					lock (_lock)
+						_executing = false;
+				}
 			}
 		}
 
@@ -90,13 +71,6 @@ namespace Xamarin.Forms.Internals
 			}
 		}
 
-		public override void Send(SendOrPostCallback d, object state)
-		{
-			Invoke(() => d(state));
-		}
-
-		public override SynchronizationContext CreateCopy() => this;
-
 		public override void OperationStarted() => Interlocked.Increment(ref _operations);
 
 		public override void OperationCompleted() => Interlocked.Decrement(ref _operations);
@@ -110,11 +84,9 @@ namespace Xamarin.Forms.Internals
 			});
 		}
 
-		// Runs f on the loop and waits for it; its exception is rethrown here.
+		// Runs f on the loop (from another thread) and waits for it; its exception is rethrown here.
 		public T Invoke<T>(Func<T> f)
 		{
-			if (OnLoopThread)
-				return f();
 			T result = default(T);
 			ExceptionDispatchInfo error = null;
 			using (var done = new ManualResetEventSlim())
@@ -172,13 +144,7 @@ namespace Xamarin.Forms.Internals
 
 		sealed class BusyToken : IDisposable
 		{
-			int _disposed;
-
-			public void Dispose()
-			{
-				if (Interlocked.Exchange(ref _disposed, 1) == 0)
-					Interlocked.Decrement(ref s_busy);
-			}
+			public void Dispose() => Interlocked.Decrement(ref s_busy);
 		}
 
 		// Runs a on the UI loop: at once when on it (or when no loop runs), posted otherwise.

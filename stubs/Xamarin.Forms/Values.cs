@@ -30,20 +30,12 @@ namespace Xamarin.Forms
 		public static readonly Color Gray = new Color(0.5019607843, 0.5019607843, 0.5019607843);
 		public static readonly Color Red = new Color(1, 0, 0);
 
-		// #RGB, #ARGB, #RRGGBB or #AARRGGBB.
+		// #RRGGBB or #AARRGGBB.
 		public static Color FromHex(string hex)
 		{
-			hex = (hex ?? "").Trim().TrimStart('#');
-			int Digit(int i) => int.Parse(hex.Substring(i, 1), NumberStyles.HexNumber);
-			int Pair(int i) => int.Parse(hex.Substring(i, 2), NumberStyles.HexNumber);
-			switch (hex.Length)
-			{
-				case 3: return new Color(Digit(0) * 17 / 255.0, Digit(1) * 17 / 255.0, Digit(2) * 17 / 255.0);
-				case 4: return new Color(Digit(1) * 17 / 255.0, Digit(2) * 17 / 255.0, Digit(3) * 17 / 255.0, Digit(0) * 17 / 255.0);
-				case 6: return new Color(Pair(0) / 255.0, Pair(2) / 255.0, Pair(4) / 255.0);
-				case 8: return new Color(Pair(2) / 255.0, Pair(4) / 255.0, Pair(6) / 255.0, Pair(0) / 255.0);
-				default: throw new FormatException("Cannot convert \"" + hex + "\" into a Color");
-			}
+			hex = hex.TrimStart('#');
+			double Pair(int i) => int.Parse(hex.Substring(i, 2), NumberStyles.HexNumber) / 255.0;
+			return hex.Length == 8 ? new Color(Pair(2), Pair(4), Pair(6), Pair(0)) : new Color(Pair(0), Pair(2), Pair(4));
 		}
 	}
 
@@ -113,8 +105,6 @@ namespace Xamarin.Forms
 
 		public static readonly GridLength Auto = new GridLength(1, GridUnitType.Auto);
 		public static readonly GridLength Star = new GridLength(1, GridUnitType.Star);
-
-		public static implicit operator GridLength(double absoluteValue) => new GridLength(absoluteValue);
 	}
 
 	public struct Rectangle
@@ -133,17 +123,10 @@ namespace Xamarin.Forms
 		public double Height { get; }
 	}
 
+	// A file name or a url alike: no image is loaded, the head shows the name.
 	public abstract class ImageSource
 	{
-		public static ImageSource FromFile(string file) => new FileImageSource { File = file };
-
-		public static ImageSource FromUri(Uri uri) => new UriImageSource { Uri = uri };
-
-		// An absolute uri other than file: gives a UriImageSource, anything else a FileImageSource.
-		public static implicit operator ImageSource(string source)
-		{
-			return Uri.TryCreate(source, UriKind.Absolute, out var uri) && uri.Scheme != "file" ? FromUri(uri) : FromFile(source);
-		}
+		public static implicit operator ImageSource(string source) => new FileImageSource { File = source };
 	}
 
 	public sealed class FileImageSource : ImageSource
@@ -153,29 +136,11 @@ namespace Xamarin.Forms
 		public override string ToString() => File;
 	}
 
-	public sealed class UriImageSource : ImageSource
+	public sealed class Keyboard
 	{
-		public Uri Uri { get; set; }
-
-		public override string ToString() => Uri?.ToString();
-	}
-
-	public class Keyboard
-	{
-		readonly string _name;
-
-		Keyboard(string name)
-		{
-			_name = name;
-		}
-
-		public static Keyboard Default { get; } = new Keyboard("Default");
-		public static Keyboard Email { get; } = new Keyboard("Email");
-		public static Keyboard Telephone { get; } = new Keyboard("Telephone");
-		public static Keyboard Text { get; } = new Keyboard("Text");
-		public static Keyboard Numeric { get; } = new Keyboard("Numeric");
-
-		public override string ToString() => _name;
+		public static readonly Keyboard Default = new Keyboard();
+		public static readonly Keyboard Email = new Keyboard();
+		public static readonly Keyboard Telephone = new Keyboard();
 	}
 
 	public struct Font
@@ -185,16 +150,15 @@ namespace Xamarin.Forms
 		public static Font SystemFontOfSize(double size) => new Font { FontSize = size };
 	}
 
-	public enum NamedSize { Default, Micro, Small, Medium, Large }
+	public enum NamedSize { Small, Medium, Large }
 
-	public enum TargetPlatform { Other, iOS, Android, WinPhone, Windows }
+	public enum TargetPlatform { iOS, Android }
 
-	// The old form (iOS / Android / WinPhone attributes), which is what the XAML files use; this is Android.
+	// The old form (iOS / Android attributes), which is what the XAML files use; this is Android.
 	public class OnPlatform<T>
 	{
 		public T iOS { get; set; }
 		public T Android { get; set; }
-		public T WinPhone { get; set; }
 
 		public static implicit operator T(OnPlatform<T> onPlatform) => onPlatform.Android;
 	}

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 using System.Xml.Linq;
 
 namespace Xamarin.Forms.Xaml
@@ -12,19 +11,9 @@ namespace Xamarin.Forms.Xaml
 	public static class Extensions
 	{
 		// Builds the tree the XAML text describes into `view`, its root.
-		public static TXaml LoadFromXaml<TXaml>(this TXaml view, string xaml)
+		public static void LoadFromXaml(this Element view, string xaml)
 		{
-			XDocument doc;
-			try
-			{
-				doc = XDocument.Parse(xaml);
-			}
-			catch (System.Xml.XmlException e)
-			{
-				throw new XamlParseException(e.Message, e);
-			}
-			new XamlLoader(view, view.GetType().Assembly).LoadRoot(doc.Root);
-			return view;
+			new XamlLoader(view).LoadRoot(XDocument.Parse(xaml).Root);
 		}
 	}
 
@@ -33,23 +22,15 @@ namespace Xamarin.Forms.Xaml
 		const string FormsNs = "http://xamarin.com/schemas/2014/forms";
 		const string XNs = "http://schemas.microsoft.com/winfx/2009/xaml";
 
-		static readonly Dictionary<(string, string, Assembly), Type> s_types = new Dictionary<(string, string, Assembly), Type>();
+		static readonly Dictionary<(string, string), Type> s_types = new Dictionary<(string, string), Type>();
 
-		readonly object _root;
-		readonly Assembly _rootAssembly;
+		readonly Element _root;
 
 		sealed class Context
 		{
 			public NameScope Scope = new NameScope();
-			public List<object> Ancestors = new List<object>();
-			public List<Action> Deferred = new List<Action>();
-
-			public void RunDeferred()
-			{
-				foreach (var action in Deferred)
-					action();
-				Deferred.Clear();
-			}
+			// The style whose setters are being read.
+			public Style Style;
 		}
 
 		sealed class Markup
@@ -62,26 +43,16 @@ namespace Xamarin.Forms.Xaml
 			public object First(string key) => Positional.Count > 0 ? Positional[0] : Get(key);
 		}
 
-		sealed class ReferenceNotFound : Exception
-		{
-			public ReferenceNotFound(string name) : base("Can not find the object referenced by `" + name + "`")
-			{
-			}
-		}
-
-		public XamlLoader(object root, Assembly rootAssembly)
+		public XamlLoader(Element root)
 		{
 			_root = root;
-			_rootAssembly = rootAssembly;
 		}
 
 		public void LoadRoot(XElement el)
 		{
 			var ctx = new Context();
-			if (_root is Element e)
-				e.NameScope = ctx.Scope;
+			_root.NameScope = ctx.Scope;
 			Populate(_root, el, ctx);
-			ctx.RunDeferred();
 		}
 
 		// ---- elements ----
@@ -89,30 +60,10 @@ namespace Xamarin.Forms.Xaml
 		object CreateValue(XElement el, Context ctx)
 		{
 			var type = ResolveType(el.Name, el, (string)el.Attribute(XName.Get("TypeArguments", XNs)));
-			if (!el.HasElements && el.Nodes().OfType<XText>().Any() && ContentPropertyName(type) == null)
-			{
-				var value = FromString(type == typeof(string) ? el.Value : el.Value.Trim(), type, el);
-				var name = (string)el.Attribute(XName.Get("Name", XNs));
-				if (name != null)
-					ctx.Scope.Register(name, value);
-				return value;
-			}
-			if (type == typeof(string))
-				return "";
-			object obj;
-			try
-			{
-				obj = Activator.CreateInstance(type);
-			}
-			catch (TargetInvocationException e) when (e.InnerException != null)
-			{
-				ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-				throw;
-			}
-			catch (MissingMethodException e)
-			{
-				throw new XamlParseException("No parameterless constructor for " + type, e);
-			}
+			// <Color>#FC95A2</Color>, <x:Double>12</x:Double>
+			if (!el.HasElements && !string.IsNullOrWhiteSpace(el.Value))
+				return FromString(el.Value, type, el);
+			var obj = Activator.CreateInstance(type);
 			Populate(obj, el, ctx);
 			return obj;
 		}
@@ -122,136 +73,54 @@ namespace Xamarin.Forms.Xaml
 			var name = (string)el.Attribute(XName.Get("Name", XNs));
 			if (name != null)
 				ctx.Scope.Register(name, obj);
-			ctx.Ancestors.Add(obj);
-			try
-			{
-				var attributes = el.Attributes().Where(a => !a.IsNamespaceDeclaration && a.Name.NamespaceName != XNs);
-				if (obj is Setter)
-					attributes = attributes.OrderBy(a => a.Name.LocalName == "Property" ? 0 : 1);
-				foreach (var attr in attributes.ToList())
-					ApplyAttribute(obj, el, attr, ctx);
+			if (obj is Style style)
+				ctx.Style = style;
+			foreach (var attr in el.Attributes().Where(a => !a.IsNamespaceDeclaration && a.Name.NamespaceName != XNs))
+				ApplyAttribute(obj, el, attr, ctx);
 
-				foreach (var child in el.Elements())
-				{
-					if (child.Name.LocalName.Contains("."))
-						ApplyPropertyElement(obj, child, ctx);
-					else if (obj is DataTemplate template)
-						template.LoadTemplate = TemplateLoader(child, ctx);
-					else
-						AddChild(obj, CreateValue(child, ctx), child);
-				}
-
-				if (!el.HasElements && el.Nodes().OfType<XText>().Any(t => !string.IsNullOrWhiteSpace(t.Value)))
-				{
-					var content = ContentPropertyName(obj.GetType()) ?? throw new XamlParseException(obj.GetType().Name + " takes no text");
-					SetMember(obj, content, el.Value, el, ctx);
-				}
-			}
-			finally
+			foreach (var child in el.Elements())
 			{
-				ctx.Ancestors.RemoveAt(ctx.Ancestors.Count - 1);
+				if (child.Name.LocalName.Contains("."))
+				{
+					// <Grid.RowDefinitions>, <ListView.ItemTemplate>...: a property of the element itself
+					string property = child.Name.LocalName.Substring(child.Name.LocalName.IndexOf('.') + 1);
+					foreach (var value in child.Elements())
+						SetOrAdd(obj, property, CreateValue(value, ctx));
+				}
+				else if (obj is DataTemplate template)
+					template.LoadTemplate = TemplateLoader(child);
+				else if (obj is ResourceDictionary rd)
+					rd.Add((string)child.Attribute(XName.Get("Key", XNs)), CreateValue(child, ctx));
+				else
+					SetOrAdd(obj, ContentPropertyName(obj.GetType()), CreateValue(child, ctx));
 			}
 		}
 
 		// Each row gets its own tree and its own name scope.
-		Func<object> TemplateLoader(XElement child, Context ctx)
+		Func<object> TemplateLoader(XElement child)
 		{
-			var ancestors = ctx.Ancestors.ToList();
 			return () =>
 			{
-				var tctx = new Context { Ancestors = ancestors.ToList() };
-				var content = CreateValue(child, tctx);
-				if (content is Element e)
-					e.NameScope = tctx.Scope;
-				tctx.RunDeferred();
+				var tctx = new Context();
+				var content = (Element)CreateValue(child, tctx);
+				content.NameScope = tctx.Scope;
 				return content;
 			};
 		}
 
-		void ApplyPropertyElement(object obj, XElement propEl, Context ctx)
-		{
-			var local = propEl.Name.LocalName;
-			int dot = local.IndexOf('.');
-			var ownerType = ResolveType(XName.Get(local.Substring(0, dot), propEl.Name.NamespaceName), propEl, null);
-			string property = local.Substring(dot + 1);
-			var values = propEl.Elements().Select(c => (Element: c, Value: CreateValue(c, ctx))).ToList();
-			if (!ownerType.IsInstanceOfType(obj))
-			{
-				var bp = FindBindableProperty(ownerType, property) ?? throw new XamlParseException("No attached property " + local);
-				((BindableObject)obj).SetValue(bp, values.Single().Value);
-				return;
-			}
-			if (values.Count == 1)
-				SetOrAdd(obj, property, values[0].Value, values[0].Element, ctx);
-			else
-				foreach (var v in values)
-					SetOrAdd(obj, property, v.Value, v.Element, ctx);
-		}
-
-		void AddChild(object parent, object child, XElement childEl)
-		{
-			if (parent is ResourceDictionary rd)
-			{
-				AddResource(rd, child, childEl);
-				return;
-			}
-			var content = ContentPropertyName(parent.GetType());
-			if (content != null)
-				SetOrAdd(parent, content, child, childEl, null);
-			else if (parent is IList list)
-				list.Add(child);
-			else
-				throw new XamlParseException(parent.GetType().Name + " can not hold a " + childEl.Name.LocalName);
-		}
-
-		static void AddResource(ResourceDictionary rd, object value, XElement el)
-		{
-			var key = (string)el.Attribute(XName.Get("Key", XNs));
-			if (key != null)
-				rd.Add(key, value);
-			else if (value is Style style)
-				rd.Add(style);
-			else
-				throw new XamlParseException("Resources need an x:Key: " + el.Name.LocalName);
-		}
-
 		// A value that fits the property is set; otherwise it is added to the collection the property holds.
-		void SetOrAdd(object obj, string property, object value, XElement valueEl, Context ctx)
+		void SetOrAdd(object obj, string property, object value)
 		{
-			var prop = ValueConverter.FindProperty(obj.GetType(), property)
-				?? throw new XamlParseException("No property " + property + " on " + obj.GetType().Name);
-			if (value != null && !prop.PropertyType.IsInstanceOfType(value))
-			{
-				var current = prop.GetValue(obj);
-				if (current is ResourceDictionary rd)
-				{
-					AddResource(rd, value, valueEl);
-					return;
-				}
-				if (current is IList list)
-				{
-					list.Add(value);
-					return;
-				}
-			}
-			SetMember(obj, property, value, valueEl, ctx);
+			var prop = ValueConverter.FindProperty(obj.GetType(), property);
+			if (!prop.PropertyType.IsInstanceOfType(value) && prop.GetValue(obj) is IList list)
+				list.Add(value);
+			else
+				SetMember(obj, property, value, null);
 		}
 
 		// ---- attributes ----
 
 		void ApplyAttribute(object obj, XElement el, XAttribute attr, Context ctx)
-		{
-			try
-			{
-				ApplyAttributeCore(obj, el, attr, ctx);
-			}
-			catch (ReferenceNotFound)
-			{
-				ctx.Deferred.Add(() => ApplyAttributeCore(obj, el, attr, ctx));
-			}
-		}
-
-		void ApplyAttributeCore(object obj, XElement el, XAttribute attr, Context ctx)
 		{
 			string name = attr.Name.LocalName;
 			string raw = attr.Value;
@@ -262,15 +131,12 @@ namespace Xamarin.Forms.Xaml
 				return;
 			}
 
+			// Grid.Row="1", AbsoluteLayout.LayoutFlags="All"...
 			int dot = name.IndexOf('.');
 			if (dot > 0)
 			{
-				var ns = attr.Name.Namespace == XNamespace.None ? el.GetDefaultNamespace() : attr.Name.Namespace;
-				var ownerType = ResolveType(ns + name.Substring(0, dot), el, null);
-				var bp = FindBindableProperty(ownerType, name.Substring(dot + 1));
-				if (bp == null || !(obj is BindableObject bo))
-					throw new XamlParseException("No attached property " + name + " for " + obj.GetType().Name);
-				ApplyToBindable(bo, bp, raw, el, ctx);
+				var ownerType = ResolveTypeName(name.Substring(0, dot), el);
+				ApplyToBindable((BindableObject)obj, FindBindableProperty(ownerType, name.Substring(dot + 1)), raw, el, ctx);
 				return;
 			}
 
@@ -282,14 +148,13 @@ namespace Xamarin.Forms.Xaml
 			}
 
 			var property = FindBindableProperty(obj.GetType(), name);
-			if (property != null && obj is BindableObject target)
+			if (property != null)
 			{
-				ApplyToBindable(target, property, raw, el, ctx);
+				ApplyToBindable((BindableObject)obj, property, raw, el, ctx);
 				return;
 			}
 
-			object value = IsMarkup(raw) ? Evaluate(ParseMarkup(raw), el, ctx) : raw;
-			SetMember(obj, name, value, el, ctx);
+			SetMember(obj, name, IsMarkup(raw) ? Evaluate(ParseMarkup(raw), ctx) : raw, el);
 		}
 
 		void ApplyToBindable(BindableObject target, BindableProperty property, string raw, XElement el, Context ctx)
@@ -303,70 +168,41 @@ namespace Xamarin.Forms.Xaml
 			switch (markup.Name)
 			{
 				case "Binding":
-					target.SetBinding(property, MakeBinding(markup, el, ctx));
+					target.SetBinding(property, MakeBinding(markup, ctx));
 					break;
 				case "DynamicResource":
 					target.SetDynamicResource(property, (string)markup.First("Key"));
 					break;
 				default:
-					target.SetValue(property, ValueConverter.Convert(Evaluate(markup, el, ctx), property.ReturnType));
+					target.SetValue(property, Evaluate(markup, ctx));
 					break;
 			}
 		}
 
+		// <Setter Property="TextColor" Value="White" />: a property of the style's target type, a literal value.
 		void ApplySetterAttribute(Setter setter, XElement el, string name, string raw, Context ctx)
 		{
 			if (name == "Property")
-			{
-				var style = ctx.Ancestors.OfType<Style>().LastOrDefault() ?? throw new XamlParseException("A Setter must be in a Style");
-				int dot = raw.IndexOf('.');
-				var owner = dot < 0 ? style.TargetType : ResolveTypeName(raw.Substring(0, dot), el);
-				setter.Property = FindBindableProperty(owner, raw.Substring(dot + 1))
-					?? throw new XamlParseException("No bindable property " + raw + " on " + owner?.Name);
-			}
-			else if (name == "Value")
-			{
-				var type = setter.Property?.ReturnType ?? typeof(object);
-				if (IsMarkup(raw))
-				{
-					var markup = ParseMarkup(raw);
-					if (markup.Name != "StaticResource")
-						throw new XamlParseException("A Setter's value takes only {StaticResource}: " + raw);
-					setter.Value = ValueConverter.Convert(Evaluate(markup, el, ctx), type);
-				}
-				else
-					setter.Value = FromString(raw, type, el);
-			}
+				setter.Property = FindBindableProperty(ctx.Style.TargetType, raw);
 			else
-				throw new XamlParseException("No property " + name + " on Setter");
+				setter.Value = FromString(raw, setter.Property.ReturnType, el);
 		}
 
-		void SetMember(object obj, string name, object value, XElement el, Context ctx)
+		void SetMember(object obj, string name, object value, XElement el)
 		{
 			var bp = FindBindableProperty(obj.GetType(), name);
-			if (bp != null && obj is BindableObject bo)
+			if (bp != null)
 			{
-				bo.SetValue(bp, value is string s ? FromString(s, bp.ReturnType, el) : ValueConverter.Convert(value, bp.ReturnType));
+				((BindableObject)obj).SetValue(bp, value);
 				return;
 			}
 			var prop = ValueConverter.FindProperty(obj.GetType(), name);
-			if (prop == null || !prop.CanWrite)
-				throw new XamlParseException("No property, bindable property, or event found for '" + name + "' on " + obj.GetType().Name);
 			prop.SetValue(obj, value is string str ? FromString(str, prop.PropertyType, el) : ValueConverter.Convert(value, prop.PropertyType));
 		}
 
 		object FromString(string s, Type type, XElement el)
 		{
-			if (type == typeof(Type))
-				return ResolveTypeName(s, el);
-			try
-			{
-				return ValueConverter.Convert(s, type);
-			}
-			catch (Exception e) when (e is FormatException || e is InvalidCastException || e is ArgumentException || e is OverflowException)
-			{
-				throw new XamlParseException("Cannot convert \"" + s + "\" into " + type.Name + " (" + el.Name.LocalName + ")", e);
-			}
+			return type == typeof(Type) ? ResolveTypeName(s, el) : ValueConverter.Convert(s, type);
 		}
 
 		Delegate Handler(EventInfo ev, string methodName)
@@ -387,87 +223,43 @@ namespace Xamarin.Forms.Xaml
 
 		// ---- markup extensions ----
 
-		static bool IsMarkup(string s) => s.StartsWith("{") && !s.StartsWith("{}");
+		static bool IsMarkup(string s) => s.StartsWith("{");
 
-		object Evaluate(Markup markup, XElement el, Context ctx)
+		static object Evaluate(Markup markup, Context ctx)
 		{
 			switch (markup.Name)
 			{
+				// A missing key is an error, as in XF.
 				case "StaticResource":
-					return FindStaticResource((string)markup.First("Key"), ctx);
+					return Application.Current.Resources[(string)markup.First("Key")];
 				case "Reference":
-					var name = (string)markup.First("Name");
-					return ctx.Scope.Find(name) ?? throw new ReferenceNotFound(name);
+					return ctx.Scope.Find((string)markup.First("Name"));
 				case "ConstraintExpression":
-					return new Constraint(
-						(ConstraintType)Enum.Parse(typeof(ConstraintType), (string)markup.Get("Type") ?? "RelativeToParent"),
-						(string)markup.Get("ElementName"),
-						(string)markup.Get("Property"),
-						markup.Get("Factor") is string f ? (double)FromString(f, typeof(double), el) : 1,
-						markup.Get("Constant") is string c ? (double)FromString(c, typeof(double), el) : 0);
+					return new Constraint();
 				default:
 					throw new XamlParseException("{" + markup.Name + "} can not be used here");
 			}
 		}
 
-		Binding MakeBinding(Markup markup, XElement el, Context ctx)
+		// Mode is left out: every binding here is one-way.
+		static Binding MakeBinding(Markup markup, Context ctx)
 		{
-			var binding = new Binding((string)markup.First("Path"));
-			foreach (var pair in markup.Named)
+			return new Binding((string)markup.First("Path"))
 			{
-				switch (pair.Key)
-				{
-					case "Path":
-						break;
-					case "Mode":
-						binding.Mode = (BindingMode)Enum.Parse(typeof(BindingMode), (string)pair.Value);
-						break;
-					case "StringFormat":
-						binding.StringFormat = (string)pair.Value;
-						break;
-					case "Source":
-						binding.Source = pair.Value is Markup m ? Evaluate(m, el, ctx) : pair.Value;
-						break;
-					default:
-						throw new XamlParseException("Binding." + pair.Key + " is not supported");
-				}
-			}
-			return binding;
-		}
-
-		// The XAML ancestors' resources (nearest first), then the application's. A missing key is an error, as in XF.
-		static object FindStaticResource(string key, Context ctx)
-		{
-			for (int i = ctx.Ancestors.Count - 1; i >= 0; i--)
-			{
-				object value = null;
-				switch (ctx.Ancestors[i])
-				{
-					case ResourceDictionary rd when rd.TryGetValue(key, out value):
-					case VisualElement ve when ve.HasResources && ve.Resources.TryGetValue(key, out value):
-					case Application app when app.Resources.TryGetValue(key, out value):
-						return value;
-				}
-			}
-			if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out var found))
-				return found;
-			throw new XamlParseException("StaticResource not found for key " + key);
+				StringFormat = (string)markup.Get("StringFormat"),
+				Source = markup.Get("Source") is Markup source ? Evaluate(source, ctx) : null,
+			};
 		}
 
 		static Markup ParseMarkup(string s)
 		{
 			int i = 0;
-			var markup = ParseMarkupAt(s, ref i);
-			SkipSpace(s, ref i);
-			if (i != s.Length)
-				throw new XamlParseException("Bad markup extension: " + s);
-			return markup;
+			return ParseMarkupAt(s, ref i);
 		}
 
+		// "{Name positional, Key=value, Key='quoted', Key={Nested ...}}"
 		static Markup ParseMarkupAt(string s, ref int i)
 		{
-			if (s[i] != '{')
-				throw new XamlParseException("Bad markup extension: " + s);
 			i++;
 			SkipSpace(s, ref i);
 			int start = i;
@@ -478,19 +270,17 @@ namespace Xamarin.Forms.Xaml
 			while (true)
 			{
 				SkipSpace(s, ref i);
-				if (i >= s.Length)
-					throw new XamlParseException("Bad markup extension: " + s);
 				if (s[i] == '}')
 				{
 					i++;
 					return markup;
 				}
 				int save = i;
-				while (i < s.Length && (char.IsLetterOrDigit(s[i]) || s[i] == '_' || s[i] == '.' || s[i] == ':'))
+				while (char.IsLetterOrDigit(s[i]))
 					i++;
 				string key = s.Substring(save, i - save);
 				SkipSpace(s, ref i);
-				if (key.Length > 0 && i < s.Length && s[i] == '=')
+				if (key.Length > 0 && s[i] == '=')
 				{
 					i++;
 					SkipSpace(s, ref i);
@@ -515,18 +305,12 @@ namespace Xamarin.Forms.Xaml
 		{
 			if (s[i] == '{')
 				return ParseMarkupAt(s, ref i);
-			if (s[i] == '\'' || s[i] == '"')
+			if (s[i] == '\'')
 			{
-				char quote = s[i++];
-				var sb = new System.Text.StringBuilder();
-				while (i < s.Length && s[i] != quote)
-				{
-					if (s[i] == '\\' && i + 1 < s.Length)
-						i++;
-					sb.Append(s[i++]);
-				}
-				i++;
-				return sb.ToString();
+				int end = s.IndexOf('\'', i + 1);
+				var quoted = s.Substring(i + 1, end - i - 1);
+				i = end + 1;
+				return quoted;
 			}
 			int start = i;
 			while (i < s.Length && s[i] != ',' && s[i] != '}')
@@ -547,7 +331,7 @@ namespace Xamarin.Forms.Xaml
 			for (var t = type; t != null; t = t.BaseType)
 			{
 				var field = t.GetField(name + "Property", BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly);
-				if (field != null && field.FieldType == typeof(BindableProperty))
+				if (field != null)
 					return (BindableProperty)field.GetValue(null);
 			}
 			return null;
@@ -555,15 +339,8 @@ namespace Xamarin.Forms.Xaml
 
 		static string ContentPropertyName(Type type) => type.GetCustomAttribute<ContentPropertyAttribute>(true)?.Name;
 
-		// "Label", "local:Badge" or "x:Double", read with the element's xmlns prefixes.
-		Type ResolveTypeName(string name, XElement el)
-		{
-			int colon = name.IndexOf(':');
-			var ns = colon < 0 ? el.GetDefaultNamespace() : el.GetNamespaceOfPrefix(name.Substring(0, colon));
-			if (ns == null)
-				throw new XamlParseException("Undeclared xmlns prefix in " + name);
-			return ResolveType(ns + name.Substring(colon + 1), el, null);
-		}
+		// "Label", "Grid", "Thickness": a type of the default xmlns.
+		Type ResolveTypeName(string name, XElement el) => ResolveType(el.GetDefaultNamespace() + name, el, null);
 
 		Type ResolveType(XName name, XElement el, string typeArguments)
 		{
@@ -573,49 +350,26 @@ namespace Xamarin.Forms.Xaml
 			Type type;
 			lock (s_types)
 			{
-				if (!s_types.TryGetValue((ns, local, _rootAssembly), out type))
-				{
-					type = FindType(ns, local);
-					s_types[(ns, local, _rootAssembly)] = type;
-				}
+				if (!s_types.TryGetValue((ns, local), out type))
+					s_types[(ns, local)] = type = FindType(ns, local)
+						?? throw new XamlParseException("Type " + name.LocalName + " not found in xmlns " + ns);
 			}
-			if (type == null)
-				throw new XamlParseException("Type " + name.LocalName + " not found in xmlns " + ns);
 			return args == null ? type : type.MakeGenericType(args);
 		}
 
+		// The forms xmlns, x:Double, or "clr-namespace:N" (the root's assembly) / "clr-namespace:N;assembly=A".
 		Type FindType(string ns, string local)
 		{
 			if (ns == FormsNs)
 				return typeof(Element).Assembly.GetType("Xamarin.Forms." + local);
 			if (ns == XNs)
-			{
-				switch (local)
-				{
-					case "Double": return typeof(double);
-					case "Int32": return typeof(int);
-					case "Boolean": return typeof(bool);
-					case "String": return typeof(string);
-					case "Object": return typeof(object);
-					default: return null;
-				}
-			}
-			const string prefix = "clr-namespace:";
-			if (!ns.StartsWith(prefix))
-				return null;
-			string clrNs = null, assemblyName = null;
-			foreach (var part in ns.Substring(prefix.Length).Split(';'))
-			{
-				var p = part.Trim();
-				if (p.StartsWith("assembly="))
-					assemblyName = p.Substring("assembly=".Length).Trim();
-				else if (clrNs == null)
-					clrNs = p;
-			}
-			var assembly = assemblyName == null ? _rootAssembly
-				: System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(_rootAssembly).Assemblies.FirstOrDefault(a => a.GetName().Name == assemblyName)
-					?? Assembly.Load(new AssemblyName(assemblyName));
-			return assembly.GetType(clrNs + "." + local);
+				return local == "Double" ? typeof(double) : null;
+			var parts = ns.Substring("clr-namespace:".Length).Split(';');
+			var rootAssembly = _root.GetType().Assembly;
+			var assembly = parts.Length == 1 ? rootAssembly
+				: System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(rootAssembly).Assemblies.FirstOrDefault(a => a.GetName().Name == parts[1].Substring("assembly=".Length))
+					?? Assembly.Load(new AssemblyName(parts[1].Substring("assembly=".Length)));
+			return assembly.GetType(parts[0] + "." + local);
 		}
 	}
 }
