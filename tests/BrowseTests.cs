@@ -88,7 +88,6 @@ namespace IxsaLin.Tests
 			Assert.Matches (@"\] 原產地：哥倫比亞\r?\n.*\] HKD 168\.0\r?\n.*\] \[ 加入購物籃", shop.Screen);
 		}
 
-		// the main page's basket badge
 		// the list's rows: the products each shows (by image), "+" for each add-to-basket button
 		static string [] Rows (Shop shop) =>
 			Regex.Split (shop.Screen.Substring (shop.Screen.IndexOf ("list:")), @"\n\s*row \d+:").Skip (1)
