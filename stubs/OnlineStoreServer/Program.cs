@@ -14,7 +14,10 @@ var json = new JsonSerializerOptions
 };
 var store = new Store(JsonSerializer.Deserialize<StoreData>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "store.json")), json));
 
-var app = WebApplication.CreateBuilder(args).Build();
+var builder = WebApplication.CreateBuilder(args);
+// warnings and errors only: the head's screen shares the terminal
+builder.Logging.SetMinimumLevel(LogLevel.Warning);
+var app = builder.Build();
 
 // {anything}/api/{Method}; SetFavourite takes ADD or REM as a last segment (api/SetFavourite/ADD)
 app.MapPost("/{**path}", async (HttpContext ctx, string path) =>

@@ -11,8 +11,29 @@ namespace Xamarin.Forms.Internals
 	public sealed class UiLoop : SynchronizationContext
 	{
 		static readonly TimeSpan QuietPeriod = TimeSpan.FromMilliseconds(100);
-		static int s_busy;
+		static int s_http;
+		static int s_background;
 		static UiLoop s_running;
+
+		// Set on the UI thread: work it starts (Task.Run, a continuation off the UI thread) carries this to other threads,
+		// so WaitIdle counts the threads running such work.
+		static readonly AsyncLocal<UiLoop> s_startedBy = new AsyncLocal<UiLoop>(change =>
+		{
+			if (change.ThreadContextChanged && !(change.CurrentValue ?? change.PreviousValue).OnLoopThread)
+				Interlocked.Add(ref s_background, change.CurrentValue != null ? 1 : -1);
+		});
+
+		// HTTP calls in flight, seen through HttpClient's own activities (System.Net.Http) and counted by WaitIdle
+		static UiLoop()
+		{
+			ActivitySource.AddActivityListener(new ActivityListener
+			{
+				ShouldListenTo = source => source.Name == "System.Net.Http",
+				Sample = (ref ActivityCreationOptions<ActivityContext> options) => ActivitySamplingResult.PropagationData,
+				ActivityStarted = _ => Interlocked.Increment(ref s_http),
+				ActivityStopped = _ => Interlocked.Decrement(ref s_http),
+			});
+		}
 
 		readonly object _lock = new object();
 		readonly Queue<(SendOrPostCallback Callback, object State)> _queue = new Queue<(SendOrPostCallback, object)>();
@@ -29,6 +50,7 @@ namespace Xamarin.Forms.Internals
 			_thread = Thread.CurrentThread;
 			SetSynchronizationContext(this);
 			s_running = this;
+			s_startedBy.Value = this;
 			while (true)
 			{
 				(SendOrPostCallback Callback, object State) item;
@@ -113,7 +135,7 @@ namespace Xamarin.Forms.Internals
 		}
 
 		// From another thread: true once nothing is queued or running, no async void operation is outstanding,
-		// no Busy() work is pending and no work waits in the thread pool (a load started with Task.Run),
+		// no HTTP call is in flight, no work waits in the thread pool or runs there for the UI thread (a load started with Task.Run),
 		// and that has held for a short quiet period; false at the timeout.
 		public bool WaitIdle(TimeSpan timeout)
 		{
@@ -123,7 +145,7 @@ namespace Xamarin.Forms.Internals
 			{
 				bool idle;
 				lock (_lock)
-					idle = _queue.Count == 0 && !_executing && Volatile.Read(ref _operations) == 0 && Volatile.Read(ref s_busy) == 0 && ThreadPool.PendingWorkItemCount == 0;
+					idle = _queue.Count == 0 && !_executing && Volatile.Read(ref _operations) == 0 && Volatile.Read(ref s_http) == 0 && Volatile.Read(ref s_background) == 0 && ThreadPool.PendingWorkItemCount == 0;
 				if (!idle)
 					quietSince = null;
 				else if (quietSince == null)
@@ -133,18 +155,6 @@ namespace Xamarin.Forms.Internals
 				Thread.Sleep(5);
 			}
 			return false;
-		}
-
-		// Marks background work (an HTTP call, say) as pending until the result is disposed.
-		public static IDisposable Busy()
-		{
-			Interlocked.Increment(ref s_busy);
-			return new BusyToken();
-		}
-
-		sealed class BusyToken : IDisposable
-		{
-			public void Dispose() => Interlocked.Decrement(ref s_busy);
 		}
 
 		// Runs a on the UI loop: at once when on it (or when no loop runs), posted otherwise.

@@ -111,24 +111,21 @@ namespace IxsaLin.Core
         // POST the request as JSON to {serverbase}api/{method}; the answer, or null when the call fails
         async Task<T> Post<T>(string method, object request) where T : class
         {
-            using (Xamarin.Forms.Internals.UiLoop.Busy())
+            try
             {
-                try
+                var body = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
+                using (var response = await client.PostAsync(StringResources.serverbase + "api/" + method, body))
                 {
-                    var body = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
-                    using (var response = await client.PostAsync(StringResources.serverbase + "api/" + method, body))
+                    if (!response.IsSuccessStatusCode)
                     {
-                        if (!response.IsSuccessStatusCode)
-                        {
-                            return null;
-                        }
-                        return JsonConvert.DeserializeObject<T>(await response.Content.ReadAsStringAsync());
+                        return null;
                     }
+                    return JsonConvert.DeserializeObject<T>(await response.Content.ReadAsStringAsync());
                 }
-                catch (Exception)
-                {
-                    return null;
-                }
+            }
+            catch (Exception)
+            {
+                return null;
             }
         }
     }
