@@ -43,8 +43,6 @@ namespace IxsaLin.Host
 		// what "show" prints, numbered as the commands take them
 		public string Screen { get; private set; }
 
-		public IReadOnlyList<Element> Numbered => _numbered;
-
 		// The platform's start: settings, database, resource ids, then the app itself.
 		public void Start ()
 		{
@@ -128,8 +126,6 @@ namespace IxsaLin.Host
 			_out.Write (Screen);
 			_out.Flush ();
 		}
-
-		public Page CurrentPage => _loop.Invoke (() => Current (App.MainPage));
 
 		static Page Current (Page page)
 		{

@@ -137,10 +137,7 @@ namespace IxsaLin.Tests
 		public void PurchaseRecordsListTheMembersOrdersAndAnOrdersLines ()
 		{
 			using var shop = new Shop ();
-			shop.Tap ("ic_face_white.png");
-			shop.Fill ("姓名/電話", "demo");
-			shop.Fill ("密碼", "demo1234");
-			shop.Tap ("[ 登入 ]").Tap ("ic_face_white.png").Tap ("購買記錄");
+			shop.LogIn ().Tap ("ic_face_white.png").Tap ("購買記錄");
 			Assert.StartsWith ("== 購買記錄 ==", shop.Screen);
 			Assert.Matches (@"2024-05-02 15:20\r?\n.*處理中\r?\n.*訂單:GC202405021001\r?\n.*總計:262\.20\r?\n.*送貨地址:香港九龍旺角彌敦道700號5樓A室", shop.Screen);
 

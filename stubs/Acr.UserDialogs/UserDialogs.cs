@@ -13,14 +13,8 @@ namespace Acr.UserDialogs
 
     public static class UserDialogs
     {
-        static IUserDialogs instance = new NoDialogs();
-
-        // The host sets its own; null puts back the one that shows nothing.
-        public static IUserDialogs Instance
-        {
-            get { return instance; }
-            set { instance = value ?? new NoDialogs(); }
-        }
+        // The host sets its own; until then nothing is shown.
+        public static IUserDialogs Instance { get; set; } = new NoDialogs();
 
         class NoDialogs : IUserDialogs
         {
