@@ -109,6 +109,8 @@ namespace IxsaLin.Tests
 			shop.Fill ("新密碼", "secret9");
 			shop.Fill ("再確認新密碼", "secret8");
 			Assert.Equal ("! 請再輸入確認密碼", save ());
+			shop.Fill ("再確認新密碼", "");
+			Assert.Equal ("! 請再輸入確認密碼", save ());
 			shop.Fill ("新密碼", "abcd");
 			shop.Fill ("再確認新密碼", "abcd");
 			Assert.Equal ("! 密碼需要5個或更多字母組成", save ());

@@ -12,6 +12,7 @@ namespace IxsaLin.Core
 				{
 					if (!string.IsNullOrEmpty(arg))
 					{
+						MessagingCenter.Unsubscribe<App, string> (this, "fbaccess");
 						MessagingCenter.Send<FacebookLoginPage, string> (this, "fbaccess", arg);
 						Navigation.PopAsync();
 					}

@@ -82,7 +82,7 @@ namespace IxsaLin.Core
                     return;
                 }
                 //check new password and comfirm password
-                if (!string.IsNullOrEmpty(txtNewPassword.Text.Trim()) && !string.IsNullOrEmpty(txtConfirmNewPassword.Text.Trim()))
+                if (!string.IsNullOrEmpty(txtNewPassword.Text.Trim()) || !string.IsNullOrEmpty(txtConfirmNewPassword.Text.Trim()))
                 {
                     if(txtNewPassword.Text.Trim() == txtConfirmNewPassword.Text.Trim())
                     {

@@ -152,7 +152,7 @@ public class FavouriteViewModel : BaseViewModel
 	{
 		get 
 		{
-			return string.Format("{0} ({1})" , _basketcount , cmyorder.Instance.order.orderdetail.Count ); 
+			return string.Format("{0} ({1})" , _basketcount , Basket.Count ); 
 		}
 		set { _basketcount = value; }
 	}

@@ -3,7 +3,7 @@ namespace IxsaLin.Core
 	public static class StringResources
 	{
 		public static string app_name = "星悦Store";
-		public static string serverbase = "http://203.0.113.10/gctest/";
+		public static string serverbase = "https://203.0.113.10/gctest/";
 
 		public static string page_main_tab1 = "最新消息";
         public static string page_main_tab2 = "新貨";
