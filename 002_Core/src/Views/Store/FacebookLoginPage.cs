@@ -10,7 +10,7 @@ namespace IxsaLin.Core
 		{
 			MessagingCenter.Subscribe<App, string> (this, "fbaccess", (sender, arg) => 
 				{
-					if (!string.IsNullOrEmpty(arg))
+					if (!string.IsNullOrEmpty(arg) && Parent != null)
 					{
 						MessagingCenter.Unsubscribe<App, string> (this, "fbaccess");
 						MessagingCenter.Send<FacebookLoginPage, string> (this, "fbaccess", arg);
