@@ -108,13 +108,6 @@ namespace Xamarin.Forms
 			Invoke((message, typeof(TSender), typeof(TArgs)), new object[] { sender, args });
 		}
 
-		public static void Unsubscribe<TSender, TArgs>(object subscriber, string message) where TSender : class
-		{
-			lock (s_subscriptions)
-				if (s_subscriptions.TryGetValue((message, typeof(TSender), typeof(TArgs)), out var list))
-					list.RemoveAll(s => s.Subscriber.Target == subscriber);
-		}
-
 		static void Add(object subscriber, (string, Type, Type) key, Delegate callback)
 		{
 			var subscription = new Subscription { Subscriber = new WeakReference(subscriber) };

@@ -12,7 +12,6 @@ namespace IxsaLin.Core
 				{
 					if (!string.IsNullOrEmpty(arg) && Parent != null)
 					{
-						MessagingCenter.Unsubscribe<App, string> (this, "fbaccess");
 						MessagingCenter.Send<FacebookLoginPage, string> (this, "fbaccess", arg);
 						Navigation.PopAsync();
 					}
