@@ -297,13 +297,13 @@ return _loadDataCommand ?? (_loadDataCommand = new Command(LoadDataAsync, () => 
 		var oit = new ositeminfo();
 		oit.rid = rid;
 
-		var oiRegistration = await OnlineStoreApiService.Instance.SetFavourite(oit, "ADD");
-		if (oiRegistration == null)
+		var response = await OnlineStoreApiService.Instance.SetFavourite(oit, "ADD");
+		if (response == null)
 		{
 			return ;
 		}
 		
-		if (oiRegistration.success == "true") 
+		if (response.success == "true") 
 		{
 			LoadDataAsync();
 		}
@@ -328,13 +328,13 @@ return _loadDataCommand ?? (_loadDataCommand = new Command(LoadDataAsync, () => 
 		var oit = new ositeminfo();
 		oit.rid = rid;
 
-		var oiRegistration = await OnlineStoreApiService.Instance.SetFavourite(oit, "REM");
-		if (oiRegistration == null)
+		var response = await OnlineStoreApiService.Instance.SetFavourite(oit, "REM");
+		if (response == null)
 		{
 			return ;
 		}
 		
-		if (oiRegistration.success == "true") 
+		if (response.success == "true") 
 		{
 			LoadDataAsync();
 		}
@@ -352,15 +352,15 @@ return _loadDataCommand ?? (_loadDataCommand = new Command(LoadDataAsync, () => 
 		}
 		
 		var oit = new ositeminfo();
-		var oiRegistration = await OnlineStoreApiService.Instance.GetFavouriteProductsList(oit);
-		if (oiRegistration == null)
+		var response = await OnlineStoreApiService.Instance.GetFavouriteProductsList(oit);
+		if (response == null)
 		{
 			return ;
 		}
 		
-		if (oiRegistration.success == "true" && oiRegistration.data != null) 
+		if (response.success == "true" && response.data != null) 
 		{
-			_product = new List<ositeminfo>(oiRegistration.data);
+			_product = new List<ositeminfo>(response.data);
 			RaisePropertyChanged("DataList");
 		}
 

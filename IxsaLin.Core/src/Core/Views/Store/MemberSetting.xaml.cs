@@ -12,13 +12,13 @@ namespace IxsaLin.Core
     [XamlCompilation (XamlCompilationOptions.Compile)]
     public partial class MemberSetting : ContentPage
     {
-        public bool btns;
+        public bool isEditing;
         public MemberSetting ()
         {
             InitializeComponent ();
 
             NavigationPage.SetHasNavigationBar(this, false);
-            btns = false;
+            isEditing = false;
             txtClientName.Text = OnlineStoreApiService.Instance.username;
             txtTotalAvailablePoint.Text = "0";
             InitData();
@@ -64,7 +64,7 @@ namespace IxsaLin.Core
         public async void OnbtnEditClicked(object sender, EventArgs e)
         {
 
-            if (btns)
+            if (isEditing)
             {
                 if (string.IsNullOrEmpty(txtEmail.Text))
                 {
@@ -121,7 +121,7 @@ namespace IxsaLin.Core
                 }
                 
             }
-            if (btns)
+            if (isEditing)
             {
                 txtEmail.IsEnabled = false;
                 txtPhone.IsEnabled = false;
@@ -131,7 +131,7 @@ namespace IxsaLin.Core
                 txtNewPassword.IsEnabled = false;
                 txtConfirmNewPassword.IsEnabled = false;
                 btnEdit.Text = "編輯";
-                btns = false;
+                isEditing = false;
             }
             else
             {
@@ -147,7 +147,7 @@ namespace IxsaLin.Core
                 txtConfirmNewPassword.IsEnabled = true;
 
                 btnEdit.Text = "保存";
-                btns = true;
+                isEditing = true;
             }
         }
         public async Task<osuserprofile_result> SaveProfile()

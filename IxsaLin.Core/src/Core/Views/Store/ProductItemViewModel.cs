@@ -4,9 +4,9 @@ using Xamarin.Forms;
 using Acr.UserDialogs;
 namespace IxsaLin.Core
 {
-	public class ProductItemViewModel1 : BaseViewModel
+	public class ProductItemViewModel : BaseViewModel
 	{
-		public ProductItemViewModel1(Boolean bRefresh = false)
+		public ProductItemViewModel(Boolean bRefresh = false)
 		{
 		}
 	    // PROPERTIES
