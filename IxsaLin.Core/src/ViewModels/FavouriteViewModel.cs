@@ -87,7 +87,7 @@ public class FavouriteViewModel : BaseViewModel
 
 					if (ositemlist.discountpercent != 0)
 					{
-						ositemlist.displayprice = string.Format("{0}" , (float)System.Math.Round((double)(ositemlist.price * ((100 - ositemlist.discountpercent) / 100f)), 1)); 
+						ositemlist.displayprice = string.Format("{0}" , (float)System.Math.Round((ositemlist.price * ((100 - ositemlist.discountpercent) / 100f)), 1)); 
 						ositemlist.isshowdiscount = true;
 						ositemlist.isnormal = false;
 					}
@@ -118,7 +118,7 @@ public class FavouriteViewModel : BaseViewModel
 					ositemlist.isnormal1 = true;
 					if (ositemlist.discountpercent1 != 0)
 					{
-						ositemlist.displayprice1 = string.Format("{0}" , (float)System.Math.Round((double)(ositemlist.price1 * ((100 - ositemlist.discountpercent1) / 100f)), 1)); 
+						ositemlist.displayprice1 = string.Format("{0}" , (float)System.Math.Round((ositemlist.price1 * ((100 - ositemlist.discountpercent1) / 100f)), 1)); 
 						ositemlist.isshowdiscount1 = true;
 						ositemlist.isnormal1 = false;
 					}
@@ -220,7 +220,7 @@ return _loadDataCommand ?? (_loadDataCommand = new Command(LoadDataAsync, () => 
 				des.quantity += 1;
 				if (des.discountpercent >= 1) 
 				{
-					var discountprice = (float)System.Math.Round((double)(des.unitprice * ((100 - des.discountpercent) / 100f)), 1);
+					var discountprice = (float)System.Math.Round((des.unitprice * ((100 - des.discountpercent) / 100f)), 1);
 					des.subtotal = des.quantity * discountprice;
 				}else
 				{
@@ -232,7 +232,7 @@ return _loadDataCommand ?? (_loadDataCommand = new Command(LoadDataAsync, () => 
 			
 			if (des.discountpercent >= 1) 
 			{
-				var discountprice = (float)System.Math.Round((double)(des.unitprice * ((100 - des.discountpercent) / 100f)), 1);
+				var discountprice = (float)System.Math.Round((des.unitprice * ((100 - des.discountpercent) / 100f)), 1);
 				des.subtotal = discountprice;
 			}
 			

@@ -468,9 +468,7 @@ namespace IxsaLin.Core
             if (result == null)
                 return null;
             if (result.success == "true" && result.data != null) {
-                List<oscontent>
-                    List = new List<oscontent> (result.data);
-                return List;
+                return new List<oscontent> (result.data);
             }
             return null;
         }
@@ -490,9 +488,7 @@ namespace IxsaLin.Core
             if (result == null)
                 return null;
             if (result.success == "true" && result.data != null) {
-                List<ositemcat>
-                    List = new List<ositemcat> (result.data);
-                return List;
+                return new List<ositemcat> (result.data);
             }
             return null;
         }

@@ -116,7 +116,7 @@ namespace IxsaLin.Core
 
 						grid.Children.Add(new Image
 						{
-							Source = (ImageSource)image,
+							Source = image,
 							WidthRequest = 40,
 							HeightRequest = 40,
 							Aspect = aspect
@@ -152,14 +152,7 @@ namespace IxsaLin.Core
 		public async Task<osorder_result> PlaceOrder()
         {
             //map model
-            var x = await OnlineStoreApiService.Instance.SetPlaceOrder(cmyorder.Instance.order);
-
-            if (x == null)
-            {
-                return null;
-            }
-
-            return x;
+            return await OnlineStoreApiService.Instance.SetPlaceOrder(cmyorder.Instance.order);
         }
 
         public async Task<osorder_result> ConfirmOrder()
@@ -169,14 +162,7 @@ namespace IxsaLin.Core
                 return null;
             }
 			
-            osorder_result x = await OnlineStoreApiService.Instance.SetConfirmOrder(_rec.data);
-            if (x == null)
-            {
-                return null;
-            }
-
-			
-            return x;
+            return await OnlineStoreApiService.Instance.SetConfirmOrder(_rec.data);
         }
 
 
@@ -236,7 +222,7 @@ namespace IxsaLin.Core
                 _rec.data.couponamount = _rec.data.memberscore;
             }
 
-            decimal price = decimal.Parse((_rec.data.totalamount - _rec.data.discountamount).ToString());
+            decimal price = _rec.data.totalamount - _rec.data.discountamount;
 
             //Not less than 1
             if (_rec.data.couponamount >= (price - 1M))
@@ -292,8 +278,7 @@ namespace IxsaLin.Core
 				cmyorder.Instance.order.orderdetail = new List<oplacesorderdetail>();
 
 				//broadcast
-				var parent = this;
-				MessagingCenter.Send(parent, "OrderCompleted");
+				MessagingCenter.Send(this, "OrderCompleted");
 
                 await Navigation.PushAsync(new PurchaseResult());
             }

@@ -227,9 +227,7 @@ namespace IxsaLin.Core
 
         public async Task<List<ositeminfo>> LoadData(string recid)
         {
-            var dt = await LoadProductAsync(recid);
-
-            return dt;
+            return await LoadProductAsync(recid);
         }
 
         public async Task<List<ositeminfo>> LoadProductAsync(string rid)

@@ -17,8 +17,6 @@ namespace IxsaLin.Core
 
         async void OnViewTapped(object sender,EventArgs e)
 		{
-			var view = (Grid)sender;
-
 			orders order = (orders)BindingContext;
             string orderid = order.recid;
             if (CallPageName == "OrderPage")
