@@ -97,8 +97,8 @@ namespace IxsaLin.Core
 					item.quantity = item.quantity + 1;
 					if (item.discountpercent >= 1)
 					{
-                        float a = (float)Math.Round((item.unitprice * ((100 - item.discountpercent) / 100f)),1);
-						item.subtotal = item.quantity * a;
+                        float discountprice = (float)Math.Round((item.unitprice * ((100 - item.discountpercent) / 100f)),1);
+						item.subtotal = item.quantity * discountprice;
 					}
 					else
 					{
@@ -125,8 +125,8 @@ namespace IxsaLin.Core
 						item.quantity = item.quantity - 1;
 						if (item.discountpercent >= 1)
 						{
-                            float a = (float)Math.Round((item.unitprice * ((100 - item.discountpercent) / 100f)), 1);
-							item.subtotal = item.quantity * a;
+                            float discountprice = (float)Math.Round((item.unitprice * ((100 - item.discountpercent) / 100f)), 1);
+							item.subtotal = item.quantity * discountprice;
 						}
 						else
 						{

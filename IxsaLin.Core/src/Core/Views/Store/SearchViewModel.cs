@@ -202,8 +202,8 @@ namespace IxsaLin.Core
                     perb.quantity = perb.quantity + 1;
                     if (perb.discountpercent >= 1)
                     {
-                        float af = (float)Math.Round((perb.unitprice * ((100 - perb.discountpercent) / 100f)), 1);
-                        perb.subtotal = perb.quantity * af;
+                        float discountprice = (float)Math.Round((perb.unitprice * ((100 - perb.discountpercent) / 100f)), 1);
+                        perb.subtotal = perb.quantity * discountprice;
                     }
                     else
                     {
@@ -214,8 +214,8 @@ namespace IxsaLin.Core
                 else {
                     if (perb.discountpercent >= 1)
                     {
-                        float af = (float)Math.Round((perb.unitprice * ((100 - perb.discountpercent) / 100f)), 1);
-                        perb.subtotal = af;
+                        float discountprice = (float)Math.Round((perb.unitprice * ((100 - perb.discountpercent) / 100f)), 1);
+                        perb.subtotal = discountprice;
                     }
                     cmyorder.Instance.order.orderdetail.Add(perb);
                 }
