@@ -134,6 +134,17 @@ namespace IxsaLin.Tests
 		}
 
 		[Fact]
+		public void MemberPointsTakeNothingWhenACouponLeavesNothingToPay ()
+		{
+			// 杏仁脆餅 HKD45, all of it taken off by HKD50
+			using var shop = MemberCheckout (5);
+			Coupon (shop.Tap ("[ 下一步 ]"), "WELCOME50").Tap ("ic_add_27dp.png");
+			Assert.Equal ("HKD$45.00", After (shop, "折扣"));
+			Assert.Equal ("HKD$0", Points (shop));
+			Assert.Equal ("HKD$30.00", After (shop, "總計"));
+		}
+
+		[Fact]
 		public void PurchaseRecordsListTheMembersOrdersAndAnOrdersLines ()
 		{
 			using var shop = new Shop ();

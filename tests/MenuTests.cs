@@ -28,6 +28,8 @@ namespace IxsaLin.Tests
 				Assert.Contains (text, shop.Screen);
 				Assert.DoesNotContain ("<", shop.Screen);
 				Assert.DoesNotContain ("&nbsp;", shop.Screen);
+				// and its load says so
+				Assert.True (Task.Run (() => (Task<bool>)shop.Page.LoadDataAsync ()).Result);
 				shop.Do ("back");
 			}
 		}
@@ -41,6 +43,10 @@ namespace IxsaLin.Tests
 			foreach (var tab in new [] { "New", "Products", "Discount", "Trade-in" })
 				shop.Find (tab);
 			Assert.DoesNotContain ("最新消息", shop.Screen);
+			// the basket's delete confirm asks in English too
+			shop.Tap ("ic_addtobasket.png").Tap ("Trade-in").Answer ("n").Tap ("ic_remove_27dp");
+			Assert.Contains ("(Confirm/Cancel)", shop.Log);
+			shop.Do ("back");
 
 			shop.Tap ("ic_reorder_white").Tap ("繁體中文");
 			foreach (var tab in new [] { "最新消息", "新貨", "產品種類", "購物袋" })

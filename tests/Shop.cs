@@ -59,6 +59,9 @@ namespace IxsaLin.Tests
 
 		public string Screen => _head.Screen;
 
+		// the page on top of the main navigation, as the app holds it
+		public dynamic Page => _head.App.MainPage.Detail.CurrentPage;
+
 		public Shop Do (string command)
 		{
 			_head.Execute (command);

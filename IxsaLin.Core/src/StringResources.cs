@@ -187,6 +187,13 @@ namespace IxsaLin.Core
 
 				msg_updateprofile_success = "Updated Successfully";
 				msg_updateprofile_fail = "Update Failed!";
+
+				lbl_confirm = "Confirm";
+				lbl_cancel = "Cancel";
+				lbl_option = "Option";
+
+				lbl_allowpreorderYes = "Pre-order";
+				lbl_allowpreorderNo = "Out of Stock";
 			}
 		}
 	}

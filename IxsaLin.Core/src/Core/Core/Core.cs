@@ -49,6 +49,7 @@ namespace IxsaLin.Core {
 				patchedContent = patchedContent.Replace("</span>", "");
 
 				txtContent.Text = patchedContent;
+				return true;
 			}
 
 
@@ -65,7 +66,7 @@ namespace IxsaLin.Core {
 		public CustomBackNavBarWithIcon() {
 			InitializeComponent();
 		}
-		public static BindableProperty TitleProperty = BindableProperty.Create (propertyName: "Title", returnType: typeof(string), declaringType: typeof(CustomBackNavBar), defaultValue: "");
+		public static BindableProperty TitleProperty = BindableProperty.Create (propertyName: "Title", returnType: typeof(string), declaringType: typeof(CustomBackNavBarWithIcon), defaultValue: "");
 		public string Title {
 			get { return (string)GetValue (TitleProperty); }
 			set { SetValue (TitleProperty, value); }

@@ -50,6 +50,7 @@ namespace IxsaLin.Core
                 content = content.Replace("</span>", "");
 
                 txtContent.Text = content;
+                return true;
             }
 
             return false;

@@ -24,7 +24,7 @@ namespace IxsaLin.Core
 
             MessagingCenter.Subscribe<FacebookLoginPage,string>(this,"fbaccess",(sender,arg) =>
             {
-                if (!string.IsNullOrEmpty(arg))
+                if (!string.IsNullOrEmpty(arg) && Parent != null)
                 {
                     facbooklogin("YOUR_FACEBOOK_APP_ID", arg);
                 }

@@ -18,6 +18,8 @@ namespace IxsaLin.Core
 		public Badge ()
 		{
 			Content = _label;
+			_label.TextColor = BadgeTextColor;
+			BackgroundColor = BadgeBackgroundColor;
 		}
 
 		public string BadgeText {

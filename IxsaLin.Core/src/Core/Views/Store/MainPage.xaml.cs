@@ -171,7 +171,7 @@ namespace IxsaLin.Core
             try {
                 var status = await CrossPermissions.Current.CheckPermissionStatusAsync (Permission.Storage);
                 if (status != PermissionStatus.Granted) {
-                    await CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync (Permission.Location);
+                    await CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync (Permission.Storage);
                     bPermissionStorage = false;
                     bRequest = true;
                 } else
@@ -209,7 +209,7 @@ namespace IxsaLin.Core
 
                     bool bAllPermitted = true;
 
-                    switch (results [Permission.Storage]) {
+                    switch (bPermissionStorage ? PermissionStatus.Granted : results [Permission.Storage]) {
                     case PermissionStatus.Granted:
                     case PermissionStatus.Unknown:
                         break;
@@ -218,7 +218,7 @@ namespace IxsaLin.Core
                         break;
                     }
 
-                    switch (results [Permission.Phone]) {
+                    switch (bPermissionPhone ? PermissionStatus.Granted : results [Permission.Phone]) {
                     case PermissionStatus.Granted:
                     case PermissionStatus.Unknown:
                         break;

@@ -43,6 +43,7 @@ namespace IxsaLin.Core
                 tc = tc.Replace("<span style=\"color:#000000;\">", "");
                 tc = tc.Replace("</span>", "");
                 this.txtContent.Text = tc;
+                return true;
             }
 
             return false;

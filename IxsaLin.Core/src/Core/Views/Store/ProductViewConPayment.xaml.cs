@@ -227,7 +227,7 @@ namespace IxsaLin.Core
             //Not less than 1
             if (_rec.data.couponamount >= (price - 1M))
             {
-                _rec.data.couponamount = (price - 1M);
+                _rec.data.couponamount = Math.Max(price - 1M, 0);
             }
 
             cmyorder.Instance.order.couponamount = _rec.data.couponamount;

@@ -37,22 +37,26 @@ namespace IxsaLin.Core
 
             MessagingCenter.Subscribe<SearchViewModel>(this, "AddToBasket", (sender) =>
             {
+                if (Parent == null) return;
                 Anim();
                 ((SearchViewModel)BindingContext).refreshBasket();
             });
 
             MessagingCenter.Subscribe<ProductView>(this, "AddToBasket", (sender) =>
             {
+                if (Parent == null) return;
                 ((SearchViewModel)BindingContext).refreshBasket();
             });
 
             MessagingCenter.Subscribe<OrderBasketViewModel>(this, "AddToBasket", (sender) =>
             {
+                if (Parent == null) return;
                 ((SearchViewModel)BindingContext).refreshBasket();
             });
 
             MessagingCenter.Subscribe<FavouriteViewModel>(this, "AddToBasket", (sender) =>
             {
+                if (Parent == null) return;
                 ((SearchViewModel)BindingContext).refreshBasket();
             });
         }

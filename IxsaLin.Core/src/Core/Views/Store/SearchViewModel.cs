@@ -360,7 +360,7 @@ namespace IxsaLin.Core
             }
 			_isbusy = false;
             RaisePropertyChanged("IsBusy");
-            return true;
+            return response.success == "true" && response.data != null;
 		}
 	}
 }
